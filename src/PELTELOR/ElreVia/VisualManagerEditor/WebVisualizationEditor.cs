@@ -22,7 +22,7 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.Utilities.Forms;
 using PELTELOR.ElreVia.VisualObject;
-using Strings = PELTELOR.ElreVia.VisualManagerEditor.Resources.VisuManagerStrings;
+using Strings = PELTELOR.ElreVia.VisualManagerEditor.Strings;
 
 namespace PELTELOR.ElreVia.VisualManagerEditor
 {

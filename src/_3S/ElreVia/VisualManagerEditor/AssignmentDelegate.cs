@@ -1,6 +1,6 @@
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualObject;
 
-namespace _3S.ElreVia.VisualManagerEditor
+namespace PELTELOR.ElreVia.VisualManagerEditor
 {
 	/// <summary>
 	/// Delegate for assigning a value to a visualization manager object

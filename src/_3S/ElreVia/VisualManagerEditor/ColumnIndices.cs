@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor
+namespace PELTELOR.ElreVia.VisualManagerEditor
 {
 	/// <summary>
 	/// enum for column indices

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor
+namespace PELTELOR.ElreVia.VisualManagerEditor
 {
 	/// <summary>
 	/// For cooperative behaviour in variable tables when editing IEC code, this interface is implemented 
@@ -11,12 +11,12 @@ namespace _3S.ElreVia.VisualManagerEditor
 		/// Needed for cooperative behaviour in variable tables when editing IEC code.
 		/// </summary>
 		/// <returns>the current object without storing any changes</returns>
-		_3S.ElreVia.Core.Objects.IObject GetToRead();
+		PELTELOR.ElreVia.Core.Objects.IObject GetToRead();
 
 		/// <summary>
 		/// Returns the object to modify and store
 		/// </summary>
 		/// <returns>the current object for modification an store</returns>
-		_3S.ElreVia.Core.Objects.IObject GetToModify();
+		PELTELOR.ElreVia.Core.Objects.IObject GetToModify();
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.VisualManagerEditor.Properties;
 
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;

@@ -17,7 +17,6 @@ using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.UndoManager;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualManagerEditor.Properties;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.DeviceIdentification;

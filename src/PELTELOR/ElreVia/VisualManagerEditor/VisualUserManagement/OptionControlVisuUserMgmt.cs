@@ -103,7 +103,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
 			string controlDescription = control != null ? control.Tag as string : null;
 			if (controlDescription != null) {
 				_descriptionLabel.Font = this.Font;
-				_descriptionLabel.Text = APEnvironment.Engine.ResourceManager.GetString(typeof(PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement.Strings), controlDescription);
+				_descriptionLabel.Text = APEnvironment.Engine.ResourceManager.GetString(typeof(PELTELOR.ElreVia.VisualManagerEditor.Strings), controlDescription);
 			}
 		}
 

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor.FontSettings
+namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 {
 	/// <summary>
 	/// Column indices of the font settings.

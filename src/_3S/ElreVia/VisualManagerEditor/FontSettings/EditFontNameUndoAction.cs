@@ -1,8 +1,8 @@
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualObject;
 using System;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.VisualManagerEditor.FontSettings
+namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 {
     /// <summary>
     /// Changes the name of a set font

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor.FontSettings
+namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 {
 	#region Delegates
 	#region Font settings

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor.HMI
+namespace PELTELOR.ElreVia.VisualManagerEditor.HMI
 {
 	#region Enums
 	/// <summary>

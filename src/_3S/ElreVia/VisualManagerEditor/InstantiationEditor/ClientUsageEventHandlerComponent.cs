@@ -1,6 +1,6 @@
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualObject;
 
-namespace _3S.ElreVia.VisualManagerEditor.InstantiationEditor
+namespace PELTELOR.ElreVia.VisualManagerEditor.InstantiationEditor
 {
 	/// <summary>
 	/// Delegate for a changed usage of a visualization client

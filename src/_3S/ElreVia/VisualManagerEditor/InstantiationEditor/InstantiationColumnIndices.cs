@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor.InstantiationEditor
+namespace PELTELOR.ElreVia.VisualManagerEditor.InstantiationEditor
 {
 	/// <summary>
 	/// enum for column indices

@@ -1,14 +1,14 @@
-namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement {
+namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
 	#region namespace imports
 
 	using System;
 	using System.Collections.Generic;
 	using System.Drawing;
 	using System.Linq;
-	using _3S.ElreVia.Controls.Controls;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Utilities;
-	using _3S.ElreVia.VisualObject;
+	using PELTELOR.ElreVia.Controls.Controls;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Utilities;
+	using PELTELOR.ElreVia.VisualObject;
 	using System.Diagnostics;
 
 	#endregion
@@ -49,7 +49,7 @@ namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement {
         /// ordinary groups.
         /// </summary>
         private static Image IMAGE_GROUP = Bitmap.FromHicon(Icons.UsersAndGroupsSmall.Handle);
-		private static Image IMAGE_GROUP_NONE = Bitmap.FromHicon(APEnvironment.Engine.ResourceManager.GetIcon(typeof(VisuGroupNode), "_3S.ElreVia.VisualManagerEditor.Resources.GroupNoneSmall.ico").Handle);
+		private static Image IMAGE_GROUP_NONE = Bitmap.FromHicon(APEnvironment.Engine.ResourceManager.GetIcon(typeof(VisuGroupNode), "PELTELOR.ElreVia.VisualManagerEditor.Resources.GroupNoneSmall.ico").Handle);
 		private readonly LList<string> _rtsGroups = new LList<string>();
 		private readonly LList<string> _ownGroups = new LList<string>();
 
@@ -507,7 +507,7 @@ namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement {
 			for (int i = 0; i < NumEntry; i++) {
 				if (existingGroups[i].Name.Equals(tmpString, StringComparison.OrdinalIgnoreCase)) {
 					isValid = false;
-					APEnvironment.MessageService.Information(VisualManagerEditor.Strings.Visu_UserMgmt_groupname_Error, "VisualManagerEditor_Visu_UserMgmt_groupname_Error");
+					APEnvironment.MessageService.Information(global::PELTELOR.ElreVia.VisualManagerEditor.Strings.Visu_UserMgmt_groupname_Error, "VisualManagerEditor_Visu_UserMgmt_groupname_Error");
 				}
 			}
 			return isValid;
@@ -524,7 +524,7 @@ namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement {
 					isValid = false;
 				}
 				if (!isValid) {
-					APEnvironment.MessageService.Information(VisualManagerEditor.Strings.Visu_UserMgmt_InvalidSigns, "VisualManagerEditor_Visu_UserMgmt_InvalidSigns");
+					APEnvironment.MessageService.Information(global::PELTELOR.ElreVia.VisualManagerEditor.Strings.Visu_UserMgmt_InvalidSigns, "VisualManagerEditor_Visu_UserMgmt_InvalidSigns");
 				}
 			}
 			return isValid;

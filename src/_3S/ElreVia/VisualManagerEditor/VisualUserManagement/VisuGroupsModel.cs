@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement {
+namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
 	#region namespace imports
 
 	using System;
@@ -7,11 +7,11 @@ namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement {
 	using System.Diagnostics;
 	using System.Windows.Forms;
 
-	using _3S.ElreVia.Controls.Controls;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.VisualObject;
-	using _3S.ElreVia.VisualManagerEditor;
-	using _3S.ElreVia.Utilities;
+	using PELTELOR.ElreVia.Controls.Controls;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.VisualObject;
+	using PELTELOR.ElreVia.VisualManagerEditor;
+	using PELTELOR.ElreVia.Utilities;
 
 	#endregion
 

@@ -1,13 +1,13 @@
 using System;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VisualObject;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement
+namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 {
 	//====================================================================================================================
 	/// <summary>
@@ -66,8 +66,8 @@ namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement
 		/// </summary>
 		static VisuUserNode()
 		{
-			System.Drawing.Icon IconUserActive			= APEnvironment.Engine.ResourceManager.GetIcon(typeof(VisuUserNode), "_3S.ElreVia.VisualManagerEditor.Resources.UserSmall.ico");
-			System.Drawing.Icon IconUserInactive		= APEnvironment.Engine.ResourceManager.GetIcon(typeof(VisuUserNode), "_3S.ElreVia.VisualManagerEditor.Resources.UserInactiveSmall.ico");
+			System.Drawing.Icon IconUserActive			= APEnvironment.Engine.ResourceManager.GetIcon(typeof(VisuUserNode), "PELTELOR.ElreVia.VisualManagerEditor.Resources.UserSmall.ico");
+			System.Drawing.Icon IconUserInactive		= APEnvironment.Engine.ResourceManager.GetIcon(typeof(VisuUserNode), "PELTELOR.ElreVia.VisualManagerEditor.Resources.UserInactiveSmall.ico");
 
 			// The icons are turned into bitmaps once for all nodes; a missing resource makes the
 			// type initializer fail.

@@ -1,15 +1,15 @@
 using System;
 using System.Collections;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.VisualManagerEditor.VisualUserManagement;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement;
 using System.Collections.Generic;
 using System.Text;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement
+namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 {
 	/// <summary>
 	/// Zugriff auf die Visualisierungsbenutzerverwaltung

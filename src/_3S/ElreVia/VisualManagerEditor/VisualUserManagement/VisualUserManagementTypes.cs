@@ -1,6 +1,6 @@
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualObject;
 
-namespace _3S.ElreVia.VisualManagerEditor.VisualUserManagement
+namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 {
 	internal delegate void AssignmentGlobalSettingDelegate(IVisuUserManagement userMgmt, object value);
 

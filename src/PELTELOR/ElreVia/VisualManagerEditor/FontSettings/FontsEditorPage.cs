@@ -15,9 +15,8 @@ using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.VisualManagerEditor.LanguageFonts;
 
-namespace PELTELOR.ElreVia.VisualManagerEditor.LanguageSpecificFonts
+namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 {
 	/// <summary>
 	/// Editor page combining the per-language font table, which has its own undo manager, with the
