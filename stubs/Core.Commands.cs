@@ -20,4 +20,12 @@ namespace PELTELOR.ElreVia.Core.Commands
     {
     }
 
+
+    public class BatchTooFewArgumentsException : Exception
+    {
+    }
+
+    public class BatchTooManyArgumentsException : Exception
+    {
+    }
 }

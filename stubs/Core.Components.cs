@@ -1,12 +1,17 @@
-// Host stand-in: types of the host IDE's namespace PELTELOR.ElreVia.Core.Components that the plug-in calls.
+// Host stand-in: PELTELOR.ElreVia.Core.Components, the attribute by which the host identifies a
+// plug-in class.
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = false)]
     public class TypeGuidAttribute : Attribute
     {
-    }
+        public TypeGuidAttribute(string stGuid)
+        {
+            Guid = new Guid(stGuid);
+        }
 
+        public Guid Guid { get; }
+    }
 }

@@ -12,4 +12,16 @@ namespace PELTELOR.ElreVia.Core.Device
     {
     }
 
+
+    public interface IDeviceCategory
+    {
+    }
+
+    public interface IDeviceFamily
+    {
+    }
+
+    public interface IDeviceInfo
+    {
+    }
 }

@@ -236,4 +236,30 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
     }
 
+
+    public interface ILanguageModelProvider
+    {
+    }
+
+    public interface IToken
+    {
+    }
+
+    public static class CompileAttributes
+    {
+    }
+
+    [Flags]
+    public enum IdentifierFlags
+    {
+    }
+
+    public enum VarFlag
+    {
+    }
+
+    [Flags]
+    public enum FindSubelementsFlags
+    {
+    }
 }

@@ -84,4 +84,26 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
     }
 
+
+    public delegate void ObjectModifiedEventHandler(object sender, ObjectModifiedEventArgs e);
+
+    public class InvalidObjectGuidException : Exception
+    {
+    }
+
+    public class InvalidProjectHandleException : Exception
+    {
+    }
+
+    public interface ITypeNodeTree
+    {
+    }
+
+    public interface IDynamicArrayNode : ITypeNode
+    {
+    }
+
+    public interface IStructuredTypeNodeHasValue : IStructuredTypeNode
+    {
+    }
 }

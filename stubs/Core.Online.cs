@@ -32,4 +32,28 @@ namespace PELTELOR.ElreVia.Core.Online
     {
     }
 
+
+    public interface IDeviceUserManagement
+    {
+    }
+
+    public interface IDeviceGroup
+    {
+    }
+
+    public interface IFileDownload2
+    {
+    }
+
+    public interface IFileUpload2
+    {
+    }
+
+    public enum DownloadProgress
+    {
+    }
+
+    public enum UploadProgress
+    {
+    }
 }

@@ -1,12 +1,16 @@
-// Host stand-in: types of the host IDE's namespace PELTELOR.ElreVia.Core.OnlineHelp that the plug-in calls.
+// Host stand-in: PELTELOR.ElreVia.Core.OnlineHelp, the attribute that names a class's help topic.
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class AssociatedOnlineHelpTopicAttribute : Attribute
     {
-    }
+        public AssociatedOnlineHelpTopicAttribute(string stTopic)
+        {
+            Topic = stTopic;
+        }
 
+        public string Topic { get; }
+    }
 }

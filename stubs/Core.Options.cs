@@ -24,4 +24,6 @@ namespace PELTELOR.ElreVia.Core.Options
     {
     }
 
+
+    public delegate void OptionEventHandler(object sender, OptionEventArgs e);
 }

@@ -36,4 +36,8 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
     {
     }
 
+
+    public interface ITargetSectionList
+    {
+    }
 }

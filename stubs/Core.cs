@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine9
+    public interface IEngine9 : IEngine
     {
     }
 
@@ -20,4 +20,26 @@ namespace PELTELOR.ElreVia.Core
     {
     }
 
+
+    public interface IEngine
+    {
+    }
+
+    public interface IFrame13
+    {
+    }
+
+    public interface ICommandManager3
+    {
+    }
+
+    public enum PromptChoice
+    {
+    }
+
+    public enum PromptResult
+    {
+    }
+
+    public delegate void ContextMenuFilterCallback();
 }

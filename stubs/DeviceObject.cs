@@ -24,4 +24,12 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
     }
 
+
+    public interface IDeviceObject4 : IDeviceObject
+    {
+    }
+
+    public interface IDeviceObject5 : IDeviceObject4
+    {
+    }
 }

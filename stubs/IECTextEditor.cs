@@ -8,10 +8,18 @@ namespace PELTELOR.ElreVia.IECTextEditor
     {
     }
 
-    public interface ISingleLineIECTextEditor7 : ISingleLineIECTextEditor
+    public interface ISingleLineIECTextEditor7 : ISingleLineIECTextEditor6
     {
     }
 
     public delegate void IntelliSenseItemsCallback();
 
+
+    public interface ISingleLineIECTextEditor3 : ISingleLineIECTextEditor
+    {
+    }
+
+    public interface ISingleLineIECTextEditor6 : ISingleLineIECTextEditor3
+    {
+    }
 }

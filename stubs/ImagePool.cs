@@ -20,4 +20,20 @@ namespace PELTELOR.ElreVia.ImagePool
     {
     }
 
+
+    public interface IImagePoolItem
+    {
+    }
+
+    public interface IImagePoolObject
+    {
+    }
+
+    public interface IImagePoolObject3 : IImagePoolObject
+    {
+    }
+
+    public enum AutoUpdateMode
+    {
+    }
 }

@@ -36,4 +36,6 @@ namespace PELTELOR.ElreVia.InputAssistant
     {
     }
 
+
+    public delegate bool AcceptVariableEventHandler();
 }

@@ -8,4 +8,8 @@ namespace PELTELOR.ElreVia.LibManObject
     {
     }
 
+
+    public interface ILibManObject
+    {
+    }
 }

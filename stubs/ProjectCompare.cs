@@ -108,4 +108,16 @@ namespace PELTELOR.ElreVia.ProjectCompare
     {
     }
 
+
+    public interface IDiffGenericComparisonResult
+    {
+    }
+
+    public interface IDiffGenericListModificationAssignmentListMember
+    {
+    }
+
+    public interface IDiffGenericListModificationAssignmentValue
+    {
+    }
 }

@@ -12,4 +12,24 @@ namespace PELTELOR.ElreVia.TaskConfig
     {
     }
 
+
+    public interface ITaskConfigObject
+    {
+    }
+
+    public interface ITaskConfigObject2 : ITaskConfigObject
+    {
+    }
+
+    public interface ITaskChecker3
+    {
+    }
+
+    public interface ITargetTaskInfo2
+    {
+    }
+
+    public enum KindOfTask
+    {
+    }
 }

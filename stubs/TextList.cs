@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.TextList
     {
     }
 
-    public interface IGlobalTextListObject2
+    public interface IGlobalTextListObject2 : IGlobalTextListObject
     {
     }
 
@@ -16,4 +16,12 @@ namespace PELTELOR.ElreVia.TextList
     {
     }
 
+
+    public interface IGlobalTextListObject
+    {
+    }
+
+    public interface ITextListRow
+    {
+    }
 }

@@ -8,4 +8,36 @@ namespace PELTELOR.ElreVia.Utilities
     {
     }
 
+
+    public class ChunkedMemoryStream : System.IO.MemoryStream
+    {
+    }
+
+    public class AuthFileStream : System.IO.FileStream
+    {
+        public AuthFileStream(string stPath, System.IO.FileMode mode, System.IO.FileAccess access)
+            : base(stPath, mode, access)
+        {
+        }
+    }
+
+    public static class AuthFile
+    {
+    }
+
+    public class CancelledByUserException : Exception
+    {
+    }
+
+    public class SilentOperationCancelledException : Exception
+    {
+    }
+
+    public class WrongEncryptionPasswordException : Exception
+    {
+    }
+
+    public static class Fun
+    {
+    }
 }

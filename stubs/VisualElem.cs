@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.VisualElem
     {
     }
 
-    public interface IHotkeyInput2
+    public interface IHotkeyInput2 : IHotkeyInput
     {
     }
 
@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.VisualElem
     {
     }
 
-    public interface IVisualElem14 : IVisualElem
+    public interface IVisualElem14 : IVisualElem6
     {
     }
 
@@ -32,4 +32,24 @@ namespace PELTELOR.ElreVia.VisualElem
     {
     }
 
+
+    public interface IHotkeyInput
+    {
+    }
+
+    public interface IVisualElem6 : IVisualElem
+    {
+    }
+
+    public interface IVisualElem15 : IVisualElem14
+    {
+    }
+
+    public interface IVisualElem19 : IVisualElem15
+    {
+    }
+
+    public interface IVisualElemMember
+    {
+    }
 }

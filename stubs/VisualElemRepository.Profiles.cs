@@ -12,4 +12,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
     }
 
+
+    public interface IVisualizationProfile
+    {
+    }
+
+    public delegate void VisualizationProfileChangedEventHandler(object sender, VisualizationProfileChangedEventArgs e);
 }

@@ -12,4 +12,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
     {
     }
 
+
+    public interface IVisualElementIdentification6 : IVisualElementIdentification
+    {
+    }
 }

@@ -24,4 +24,24 @@ namespace PELTELOR.ElreVia.VisualStyles
     {
     }
 
+
+    public interface IVisualizationStyle
+    {
+    }
+
+    public interface IVisualizationStyleEntry
+    {
+    }
+
+    public interface IVisualizationStyleFont
+    {
+    }
+
+    public interface INamedStyleFont
+    {
+    }
+
+    public interface IFontDescription
+    {
+    }
 }
