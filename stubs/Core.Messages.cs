@@ -1,6 +1,6 @@
-// Host stand-in: types of the host IDE's namespace PELTELOR.ElreVia.Core.Messages that the plug-in calls.
+// Host stand-in: types of the host IDE's namespace PELTELOR.ElreVia.Core.Messages that the plug-in calls
+// (message boxes and the message storage of the message view).
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Messages
 {
@@ -19,16 +19,24 @@ namespace PELTELOR.ElreVia.Core.Messages
         string Text { get; }
     }
 
+    /// <summary>A category (tab) of the message view.</summary>
     public interface IMessageCategory
     {
     }
 
+    /// <summary>Message boxes; the key identifies the message (the host lets the user suppress it by key).</summary>
     public interface IMessageServiceWithKeys
     {
+        void Error(string stMessage, string stKey, params object[] args);
+
+        void Information(string stMessage, string stKey, params object[] args);
+
+        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stKey, params object[] args);
     }
 
     public interface IMessageStorage
     {
+        void AddMessage(IMessageCategory category, IMessage message);
     }
 
     public class MessageStorageMessage
@@ -61,6 +69,10 @@ namespace PELTELOR.ElreVia.Core.Messages
 
     public enum Severity
     {
+        Text,
+        Information,
+        Warning,
+        Error
     }
 
 }

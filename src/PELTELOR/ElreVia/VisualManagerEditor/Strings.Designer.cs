@@ -385,6 +385,15 @@ namespace PELTELOR.ElreVia.VisualManagerEditor {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Display all style versions.
+        /// </summary>
+        internal static string DisplayAllStyleVersions {
+            get {
+                return ResourceManager.GetString("DisplayAllStyleVersions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Enabled.
         /// </summary>
         internal static string Enabled {
@@ -714,6 +723,276 @@ namespace PELTELOR.ElreVia.VisualManagerEditor {
         internal static string HMIVisualization_Name {
             get {
                 return ResourceManager.GetString("HMIVisualization_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Antialiased drawing.
+        /// </summary>
+        internal static string HMI_Antialiasing {
+            get {
+                return ResourceManager.GetString("HMI_Antialiasing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Build and download.
+        /// </summary>
+        internal static string HMI_Build {
+            get {
+                return ResourceManager.GetString("HMI_Build", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Build after download.
+        /// </summary>
+        internal static string HMI_BuildAfterDownload {
+            get {
+                return ResourceManager.GetString("HMI_BuildAfterDownload", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Build for the boot project.
+        /// </summary>
+        internal static string HMI_BuildForBootProject {
+            get {
+                return ResourceManager.GetString("HMI_BuildForBootProject", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Communication path.
+        /// </summary>
+        internal static string HMI_CommunicationPath {
+            get {
+                return ResourceManager.GetString("HMI_CommunicationPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Communication type:.
+        /// </summary>
+        internal static string HMI_CommunicationType {
+            get {
+                return ResourceManager.GetString("HMI_CommunicationType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Address:.
+        /// </summary>
+        internal static string HMI_DeviceAddress {
+            get {
+                return ResourceManager.GetString("HMI_DeviceAddress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Device:.
+        /// </summary>
+        internal static string HMI_DeviceName {
+            get {
+                return ResourceManager.GetString("HMI_DeviceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Device type.
+        /// </summary>
+        internal static string HMI_DeviceType {
+            get {
+                return ResourceManager.GetString("HMI_DeviceType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Download the application.
+        /// </summary>
+        internal static string HMI_DownloadApplication {
+            get {
+                return ResourceManager.GetString("HMI_DownloadApplication", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Gateway:.
+        /// </summary>
+        internal static string HMI_Gateway {
+            get {
+                return ResourceManager.GetString("HMI_Gateway", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Login:.
+        /// </summary>
+        internal static string HMI_LoginType {
+            get {
+                return ResourceManager.GetString("HMI_LoginType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Network scan: identify the PLC by.
+        /// </summary>
+        internal static string HMI_NetworkScan {
+            get {
+                return ResourceManager.GetString("HMI_NetworkScan", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Parent address.
+        /// </summary>
+        internal static string HMI_PlcChildOf {
+            get {
+                return ResourceManager.GetString("HMI_PlcChildOf", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PLC name.
+        /// </summary>
+        internal static string HMI_PlcName {
+            get {
+                return ResourceManager.GetString("HMI_PlcName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Target ID.
+        /// </summary>
+        internal static string HMI_PlcTargetId {
+            get {
+                return ResourceManager.GetString("HMI_PlcTargetId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Target type.
+        /// </summary>
+        internal static string HMI_PlcTargetType {
+            get {
+                return ResourceManager.GetString("HMI_PlcTargetType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Target version.
+        /// </summary>
+        internal static string HMI_PlcTargetVersion {
+            get {
+                return ResourceManager.GetString("HMI_PlcTargetVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scaling options.
+        /// </summary>
+        internal static string HMI_Scaling {
+            get {
+                return ResourceManager.GetString("HMI_Scaling", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Anisotropic.
+        /// </summary>
+        internal static string HMI_ScalingAnisotropic {
+            get {
+                return ResourceManager.GetString("HMI_ScalingAnisotropic", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fixed.
+        /// </summary>
+        internal static string HMI_ScalingFixed {
+            get {
+                return ResourceManager.GetString("HMI_ScalingFixed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Isotropic.
+        /// </summary>
+        internal static string HMI_ScalingIsotropic {
+            get {
+                return ResourceManager.GetString("HMI_ScalingIsotropic", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select device....
+        /// </summary>
+        internal static string HMI_SelectDevice {
+            get {
+                return ResourceManager.GetString("HMI_SelectDevice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select device type....
+        /// </summary>
+        internal static string HMI_SelectDeviceType {
+            get {
+                return ResourceManager.GetString("HMI_SelectDeviceType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start after download.
+        /// </summary>
+        internal static string HMI_StartAfterDownload {
+            get {
+                return ResourceManager.GetString("HMI_StartAfterDownload", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start visualization:.
+        /// </summary>
+        internal static string HMI_StartVisu {
+            get {
+                return ResourceManager.GetString("HMI_StartVisu", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PLC communication.
+        /// </summary>
+        internal static string HMI_TabCommunication {
+            get {
+                return ResourceManager.GetString("HMI_TabCommunication", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Device.
+        /// </summary>
+        internal static string HMI_TabDevice {
+            get {
+                return ResourceManager.GetString("HMI_TabDevice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Visualization.
+        /// </summary>
+        internal static string HMI_TabVisualization {
+            get {
+                return ResourceManager.GetString("HMI_TabVisualization", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to User:.
+        /// </summary>
+        internal static string HMI_User {
+            get {
+                return ResourceManager.GetString("HMI_User", resourceCulture);
             }
         }
         

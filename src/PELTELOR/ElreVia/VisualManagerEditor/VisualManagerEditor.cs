@@ -313,7 +313,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             if (isLight && _metaObject != null)
             {
                 VisualizationTargetsettings settings = new VisualizationTargetsettings(_metaObject);
-                if (settings.FontDownloadtype != FontDownloadtype.None)
+                if (settings.FontDownloadtype != 0)
                     downloadFonts = true;
             }
 
