@@ -123,6 +123,12 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             return list.Count == 0 ? default(T) : (T)Produce(list[0]);
         }
 
+        /// <summary>An instance of every registration of the contract (e.g. all editor view factories).</summary>
+        public List<T> CreateAll<T>()
+        {
+            return Find(typeof(T), null).Select(r => (T)Produce(r)).ToList();
+        }
+
         private static object Produce(Registration registration)
         {
             return registration.IsShared ? registration.SharedValue : registration.Factory();

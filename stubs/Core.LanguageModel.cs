@@ -1,7 +1,6 @@
 // Host stand-in: the host IDE's language model (PELTELOR.ElreVia.Core.LanguageModel): signatures,
 // variables, precompile contexts, the ST scanner and the expression tree the plug-in reads.
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {

@@ -85,4 +85,22 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         void AdaptControl(Control control);
     }
+
+    /// <summary>Scales controls by the screen's DPI relative to 96 DPI.</summary>
+    public class HostDpiAdapter : IDpiAdapter
+    {
+        private readonly float _fFactor;
+
+        public HostDpiAdapter()
+        {
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+                _fFactor = g.DpiX / 96f;
+        }
+
+        public void AdaptControl(Control control)
+        {
+            if (_fFactor != 1f)
+                control.Scale(new SizeF(_fFactor, _fFactor));
+        }
+    }
 }

@@ -1,6 +1,5 @@
 // Host stand-in: namespaces that the plug-in imports but whose types it does not use;
 // each needs one type to exist.
-namespace PELTELOR.ElreVia.ApplicationObject { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.Compiler { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.ComponentModel { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.Controls { internal static class NamespaceMarker { } }
@@ -23,7 +22,6 @@ namespace PELTELOR.ElreVia.Engine { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.LibraryManagerObject { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.MessageService { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.MessageStorage { internal static class NamespaceMarker { } }
-namespace PELTELOR.ElreVia.NavigatorControl { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.ObjectList { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.ObjectsWin { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.OptionStorage { internal static class NamespaceMarker { } }
@@ -35,7 +33,6 @@ namespace PELTELOR.ElreVia.UndoManager { internal static class NamespaceMarker {
 namespace PELTELOR.ElreVia.Utilities.Forms { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.Views { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.VisualAlgorithm { internal static class NamespaceMarker { } }
-namespace PELTELOR.ElreVia.VisualEditor { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.VisualObject.Properties { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia.VisualObject.Visualization { internal static class NamespaceMarker { } }
 namespace PELTELOR.ElreVia { internal static class NamespaceMarker { } }

@@ -1,4 +1,4 @@
-// Host stand-in: types of the host IDE's namespace PELTELOR.ElreVia.PropertyView that the plug-in calls.
+// Host stand-in: PELTELOR.ElreVia.PropertyView, the property view's editor factories.
 using System;
 using System.Collections.Generic;
 
@@ -7,5 +7,4 @@ namespace PELTELOR.ElreVia.PropertyView
     public interface IPropertyViewEditorFactory
     {
     }
-
 }

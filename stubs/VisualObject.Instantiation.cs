@@ -18,11 +18,6 @@ namespace PELTELOR.ElreVia.VisualObject
         IHotkeysConfiguration Hotkeys { get; }
     }
 
-    public interface IWebVisualizationObject : IVisualizationClientObject, IObject
-    {
-        IWebVisualizationViewSettings ViewSettings { get; }
-    }
-
     /// <summary>A visualization found in a project (no library information).</summary>
     public interface IVisualObjectId
     {

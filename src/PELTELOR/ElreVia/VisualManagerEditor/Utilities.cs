@@ -19,6 +19,7 @@ using PELTELOR.ElreVia.VisualObject.Properties;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.Views;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.ComponentModel;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
@@ -194,11 +195,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             VisualUsageType[] usage = { VisualUsageType.Normal };
 
             projectCat = APEnvironment.CreateVisualizationsInProjectInputAssCategorySelect();
-            projectCat.SetList(false, usage);
+            projectCat.SetList(true, usage);
             categories[0] = projectCat;
 
             libraryCat = APEnvironment.CreateVisualizationsInLibrariesInputAssCategorySelect();
-            libraryCat.SetList(false, usage);
+            libraryCat.SetList(true, usage);
             categories[1] = libraryCat;
 
             // Returns the text chosen in the assistant, as returned by Invoke.

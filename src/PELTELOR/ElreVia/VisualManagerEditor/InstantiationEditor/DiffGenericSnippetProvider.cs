@@ -121,7 +121,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.InstantiationEditor
 
 				string name, version, company;
 
-				if (APEnvironment.LibraryLoader.ParseDisplayName(st, out name, out version, out company))
+				if (APEnvironment.LibraryLoader.ParseDisplayName(st, out name, out company, out version))
 					return string.Format("{0}, {1}", name, company).ToLowerInvariant();
 
 				return st;

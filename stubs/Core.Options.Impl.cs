@@ -1,0 +1,63 @@
+// Host stand-in: the option storage of the host, in memory (one root key per OptionRoot).
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core.Options
+{
+    public class HostOptionStorage : IOptionStorage
+    {
+        private readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
+
+        public event OptionEventHandler OptionChanged;
+
+        public IOptionKey GetRootKey(OptionRoot root)
+        {
+            if (!_roots.TryGetValue(root, out OptionKey key))
+                _roots[root] = key = new OptionKey(this, root.ToString());
+            return key;
+        }
+
+        internal void RaiseOptionChanged(OptionKey key, string stValueName)
+        {
+            OptionChanged?.Invoke(this, new OptionEventArgs(key, stValueName));
+        }
+    }
+
+    public class OptionKey : IOptionKey
+    {
+        private readonly HostOptionStorage _storage;
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        private readonly Dictionary<string, OptionKey> _subKeys = new Dictionary<string, OptionKey>();
+
+        internal OptionKey(HostOptionStorage storage, string stName)
+        {
+            _storage = storage;
+            Name = stName;
+        }
+
+        public string Name { get; }
+
+        /// <summary>Setting a value raises the storage's OptionChanged (value name as the event's Value).</summary>
+        public object this[string stValueName]
+        {
+            get { return _values.TryGetValue(stValueName, out object value) ? value : null; }
+            set
+            {
+                _values[stValueName] = value;
+                _storage.RaiseOptionChanged(this, stValueName);
+            }
+        }
+
+        public bool HasValue(string stValueName, Type valueType)
+        {
+            return _values.TryGetValue(stValueName, out object value) && valueType.IsInstanceOfType(value);
+        }
+
+        public IOptionKey CreateSubKey(string stName)
+        {
+            if (!_subKeys.TryGetValue(stName, out OptionKey key))
+                _subKeys[stName] = key = new OptionKey(_storage, stName);
+            return key;
+        }
+    }
+}

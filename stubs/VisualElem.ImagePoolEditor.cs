@@ -1,0 +1,86 @@
+// Host stand-in: PELTELOR.ElreVia.VisualElem, the input assistant for image ids of the image pools (a small dialog with a preview).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.ImagePool;
+using HostComponents = PELTELOR.ElreVia.Core.ComponentModel.ComponentModel;
+
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>
+    /// Edits an image id in a text box: Enter in the text box reports the input as done; the dialog
+    /// lets the user type an id and shows the image that the image pools of the object find for it.
+    /// </summary>
+    public class InputAssistantImagePoolEditor : IInputAssistantImagePoolEditor
+    {
+        private int _nProjectHandle;
+        private Guid _objectGuid;
+        private TextBox _textBox;
+        private EventHandler _keyPressDone;
+
+        public void Initialize(int nProjectHandle, Guid objectGuid)
+        {
+            _nProjectHandle = nProjectHandle;
+            _objectGuid = objectGuid;
+        }
+
+        public void SetWorkingTextBox(TextBox textBox)
+        {
+            if (_textBox != null)
+                _textBox.KeyDown -= OnTextBoxKeyDown;
+            _textBox = textBox;
+            if (_textBox != null)
+                _textBox.KeyDown += OnTextBoxKeyDown;
+        }
+
+        public void RegisterTextBoxKeyPressDoneEvent(EventHandler handler)
+        {
+            _keyPressDone += handler;
+        }
+
+        public string OpenImagePoolInputAssistantDialog(IWin32Window owner, Control caller, string stInitialValue)
+        {
+            string stStart = string.IsNullOrEmpty(stInitialValue) && _textBox != null ? _textBox.Text : stInitialValue;
+            using (Form dialog = new Form())
+            using (TextBox textBox = new TextBox { Text = stStart ?? string.Empty, Dock = DockStyle.Top })
+            using (PictureBox preview = new PictureBox { Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom })
+            using (Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom })
+            {
+                dialog.Text = "Image pool";
+                dialog.ClientSize = new Size(300, 240);
+                dialog.StartPosition = FormStartPosition.CenterParent;
+                dialog.AcceptButton = ok;
+                dialog.Controls.Add(preview);
+                dialog.Controls.Add(textBox);
+                dialog.Controls.Add(ok);
+                textBox.TextChanged += (sender, e) =>
+                {
+                    preview.Image = FindImage(textBox.Text.Trim());
+                    ok.Enabled = preview.Image != null;
+                };
+                preview.Image = FindImage(textBox.Text.Trim());
+                ok.Enabled = preview.Image != null;
+                return dialog.ShowDialog(owner) == DialogResult.OK ? textBox.Text.Trim() : null;
+            }
+        }
+
+        private Image FindImage(string stId)
+        {
+            IImagePoolSearcher2 searcher = HostComponents.Singleton.Create<IImagePoolSearcher2>();
+            if (searcher == null || stId.Length == 0)
+                return null;
+            searcher.Initialize(_nProjectHandle, _objectGuid, true);
+            IImagePoolObject pool = searcher.SearchForImagePool(stId);
+            if (pool == null)
+                return null;
+            string stItemId = stId.Substring(stId.LastIndexOf('.') + 1);
+            return pool.GetImageFromID(stItemId) ?? pool.GetImageFromID(stId);
+        }
+
+        private void OnTextBoxKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                _keyPressDone?.Invoke(sender, EventArgs.Empty);
+        }
+    }
+}
