@@ -183,7 +183,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
                     if (config != null && config.Configuration != null && config.Configuration.Count() > 0)
                     {
                         // oldLanguages holds configured languages that no text list uses any more.
-                        _model = new FontsEditorModel(config.Configuration, _parentEditor.GetObjectToRead(), oldLanguages);
+                        // A configuration without ILanguageFontsConfiguration2 has one font per language.
+                        short iInitalFontRows = (config is ILanguageFontsConfiguration2) ? ((ILanguageFontsConfiguration2)config).NumberDisplayedFontRows : (short)1;
+                        _model = new FontsEditorModel(config.Configuration, _parentEditor.GetObjectToRead(), oldLanguages, iInitalFontRows);
 
                         _ttvFonts.Model = _model;
                         _ttvFonts.Visible = true;
@@ -319,7 +321,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 					TreeTableViewNode ttvNode = null;
 					if (pos.IsTextlistFontPosition)
 					{
-						FontsEditorNodeBase modelNode = _model.GetFontNode();
+						FontsEditorNodeBase modelNode = _model.GetFontNode(1);
 						ttvNode = _ttvFonts.GetViewNode(modelNode);
 					}
 					else if(pos.IsTextlistSizePosition)
@@ -363,12 +365,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			{
                 pos.VisuManagerTextlistPosition = true;
 
-				// Row 0 is the font row and row 1 the size factor row, matching the nodes Select
-				// looks up.
+				// Row 0 is the size factor row and rows 1 and up are font rows, matching the nodes
+				// Select looks up (it selects font row 1).
 				if ( ttvNode.Index == 0 )
-                    pos.IsTextlistFontPosition = true;
-				else if ( ttvNode.Index == 1 )
                     pos.IsTextlistSizePosition = true;
+				else if ( ttvNode.Index >= 1 )
+                    pos.IsTextlistFontPosition = true;
 
                 nPosition = PositionHelper.CombinePosition(pos.Position, (short)iColumnIndex);
 			}
@@ -434,6 +436,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 				_metaObject = _parentEditor.GetObjectToModify();
 			else
 				_metaObject = _parentEditor.GetObjectToRead();
+		}
+
+		//loads the metaobject as LoadMetaObjVisuManager does and returns it
+		internal IMetaObject GetObjectMetaObjVisuManager(bool bToModify)
+		{
+			LoadMetaObjVisuManager(bToModify);
+			return _metaObject;
 		}
 
 		//creates a new Language fonts configuration with the temporary stored date
@@ -586,13 +595,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 
 		private void AttachToModel()
 		{
-			_model.FontSettingChanged += new FontSettingEventHandler(OnFontSettingChanged);
+			_model.FontSettingWithIndexChanged += new FontSettingWithIndexEventHandler(OnFontSettingChanged);
 			_model.SizeFactorChanged += new SizeFactorEventHandler(OnSizeFactorChanged);
 		}
 
 		private void DetachFromModel()
 		{
-			_model.FontSettingChanged -= new FontSettingEventHandler(OnFontSettingChanged);
+			_model.FontSettingWithIndexChanged -= new FontSettingWithIndexEventHandler(OnFontSettingChanged);
 			_model.SizeFactorChanged -= new SizeFactorEventHandler(OnSizeFactorChanged);
 		}
 
@@ -651,7 +660,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 		}
 
 		//model events for changing settings
-		private void OnFontSettingChanged(string language, string FontName)
+		private void OnFontSettingChanged(string language, string FontName, int FontRowIndex, bool bUpdateTtv)
 		{
 			// If no configuration is stored yet, the temporary one is written into the object and
 			// read again. If it is still missing, a reload is queued on the primary thread instead
@@ -665,7 +674,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 
 			if (config != null)
 			{
-				PerformUndoAction(new EditFontNameUndoAction(this, language, FontName));
+				PerformUndoAction(new EditFontNameWithRowIndexUndoAction(this, language, FontName, FontRowIndex, bUpdateTtv));
 			}
 			else
 			{
@@ -840,7 +849,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 					IArchiveReader reader = APEnvironment.CreateBinaryArchiveReader();
 					System.Diagnostics.Debug.Assert(reader != null);
 					reader.Initialize(stream);
-					ISingleLanguageFont setting = reader.Load() as ISingleLanguageFont;
+					IAdditionalFontsForLanguage setting = reader.Load() as IAdditionalFontsForLanguage;
 
 					if (setting != null)
 					{
@@ -888,9 +897,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 
 		//methods for refreshing data called from undo/redo actions
 
-		public void RefreshFontNode(ISingleLanguageFont changedFontSetting)
+		public void RefreshFontNodeWithIndex(IAdditionalFontsForLanguage changedFontSetting, int iFontRowIndex)
 		{
-			_model.RefreshFontSetting(changedFontSetting);
+			_model.RefreshFontSetting(changedFontSetting, iFontRowIndex);
 		}
 
 		public void RefreshSizeNode(ISingleLanguageFont changedSizeSetting)
@@ -898,9 +907,33 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			_model.RefreshSizeSetting(changedSizeSetting);
 		}
 
-		public void RefreshLanguageSettings(ISingleLanguageFont changedSettings)
+		public void RefreshLanguageSettingsWithAllFonts(IAdditionalFontsForLanguage changedSettings)
 		{
 			_model.RefreshWholeSetting(changedSettings);
+		}
+
+		internal void RaiseUpdateTableAfterRowIsAdded(int iIndexOfNewFontRow, ITreeTableNode ttvNode, bool bAddEmptyRow)
+		{
+			_model.UpdateTableAfterRowIsAdded(iIndexOfNewFontRow, ttvNode, bAddEmptyRow);
+		}
+
+		internal void RaiseUpdateTableAfterRowIsDeleted(int iRowIndexToDelete)
+		{
+			_model.UpdateTableAfterRowIsDeleted(iRowIndexToDelete);
+		}
+
+		/// <summary>
+		/// The page has no control for the automatic font size reduction, and the font table does
+		/// not depend on it, so there is nothing to refresh.
+		/// </summary>
+		internal void Refresh_AutoAdjustSize(bool bAutoFontSizeReduction)
+		{
+		}
+
+		//the language column of the selection can be deleted, as with the standard delete command
+		internal bool CanDeleteLanguageColumn()
+		{
+			return _model != null && SelectionIsInLanguageColumn();
 		}
 
 		#endregion
@@ -919,8 +952,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			if (e.Button == System.Windows.Forms.MouseButtons.Right && _bRightMouseButtonDownInTable)
 			{
 				APEnvironment.Engine.Frame.DisplayContextMenu(
-					Guids.GUID_EDITOBJECT,
-					new Guid[] {ElreVia.VisualManagerEditor.VisualManagerCommandCategory.Guid}, 
+					Guid.Empty,
+					new Guid[] {ElreVia.VisualManagerEditor.FontSettings.VisualManagerCommandCategory.Guid}, 
 					new ContextMenuFilterCallback(ContextMenuCallback),
 					_ttvFonts,
 					new System.Drawing.Point(e.X, e.Y));
@@ -942,7 +975,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 				gdCategory = ((ICommandManager3)APEnvironment.Engine.CommandManager).GetCommandCategory(gdCmd);
 			else
 				gdCategory = cmd.Category;
-			return gdCategory == ElreVia.VisualManagerEditor.VisualManagerCommandCategory.Guid;
+			return gdCategory == ElreVia.VisualManagerEditor.FontSettings.VisualManagerCommandCategory.Guid;
 		}
 
 		#endregion
@@ -1020,22 +1053,22 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 		
 		private void _radio1_NoDownload_CheckedChanged(object sender, System.EventArgs e)
 		{
-			_FontDownloadEditor.radio1_NoDownloadChanged(_radio1_NoDownload.Checked);
+			if (_radio1_NoDownload.Checked && !_FontDownloadEditor.IsDuringReload()) _FontDownloadEditor.HandleDownloadUserCheckChange(FontDownloadSetting.DownloadNotPossible);
 		}
 
 		private void _radio2_MinSelection_CheckedChanged(object sender, System.EventArgs e)
 		{
-			_FontDownloadEditor.radio2_MinSelectionChanged(_radio2_MinSelection.Checked);
+			if (_radio2_MinSelection.Checked && !_FontDownloadEditor.IsDuringReload()) _FontDownloadEditor.HandleDownloadUserCheckChange(FontDownloadSetting.Download);
 		}
 
 		private void _radio3_RangeSelection_CheckedChanged(object sender, System.EventArgs e)
 		{
-			_FontDownloadEditor.radio3_RangeSelectionChanged(_radio3_RangeSelection.Checked);
+			if (_radio3_RangeSelection.Checked && !_FontDownloadEditor.IsDuringReload()) _FontDownloadEditor.HandleDownloadUserCheckChange(FontDownloadSetting.DownloadInRange);
 		}
 
 		private void _radio4_FullSelection_CheckedChanged(object sender, System.EventArgs e)
 		{
-			_FontDownloadEditor.radio4_FullSelectionChanged(_radio4_FullSelection.Checked);
+			if (_radio4_FullSelection.Checked && !_FontDownloadEditor.IsDuringReload()) _FontDownloadEditor.HandleDownloadUserCheckChange(FontDownloadSetting.ResetFontDownloading);
 
 		}
 
@@ -1170,13 +1203,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
             }
             else
             {
-                // Outside TargetVisuLight the minimal option is disabled, and a stored Min setting
-                // is shown as Full.
+                // Outside TargetVisuLight the minimal option (Download) is disabled, and a stored
+                // Download setting is shown as the full option (ResetFontDownloading).
                 _radio2_MinSelection.Enabled = false;
 
-                if (selType == FontDownloadSetting.Min)
+                if (selType == FontDownloadSetting.Download)
                 {
-                    selType = FontDownloadSetting.Full;
+                    selType = FontDownloadSetting.ResetFontDownloading;
                 }
             }
 
@@ -1186,16 +1219,16 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			//important: check the correct radiobutton
 			switch (selType)
 			{
-				case FontDownloadSetting.Min:
+				case FontDownloadSetting.Download:
 					_radio2_MinSelection.Checked = true;
 					break;
-				case FontDownloadSetting.CustomSelection:
+				case FontDownloadSetting.DownloadInRange:
 					_radio3_RangeSelection.Checked = true;
 					break;
-				case FontDownloadSetting.Full:
+				case FontDownloadSetting.ResetFontDownloading:
 					_radio4_FullSelection.Checked = true;
 					break;
-				case FontDownloadSetting.None:
+				case FontDownloadSetting.DownloadNotPossible:
 					_radio1_NoDownload.Checked = true;
 					break;
 			}
