@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
         /// <summary>A class by type: every Create gives a new instance of it.</summary>
         public void Register(Type contract, Type implementation, string propertyName = null)
         {
-            Add(contract, propertyName, new Registration { Factory = () => Activator.CreateInstance(implementation), ImplementationType = implementation });
+            Add(contract, propertyName, new Registration { Factory = () => Activator.CreateInstance(implementation, true), ImplementationType = implementation });
         }
 
         private void Add(Type contract, string propertyName, Registration registration)

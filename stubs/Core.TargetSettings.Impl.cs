@@ -88,16 +88,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
             _sections.Add(section);
             return section;
         }
-
-        public IEnumerator<ITargetSection> GetEnumerator()
-        {
-            return _sections.Cast<ITargetSection>().GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
     }
 
     public class TargetSection : ITargetSection

@@ -45,7 +45,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         ITargetSectionList Sections { get; }
     }
 
-    public interface ITargetSectionList : IEnumerable<ITargetSection>
+    public interface ITargetSectionList
     {
         /// <summary>Null if there is no section with the name.</summary>
         ITargetSection this[string stName] { get; }
@@ -53,8 +53,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
     public interface ITargetSection
     {
-        string Name { get; }
-
         ITargetSectionList SubSections { get; }
 
         ITargetSettingList Settings { get; }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using HostComponentModel = PELTELOR.ElreVia.Core.ComponentModel.ComponentModel;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
@@ -123,14 +122,11 @@ namespace PELTELOR.ElreVia.VisualObject
         }
     }
 
-    /// <summary>
-    /// An HMI client: a device of its own that shows the visualization of a PLC. The communication
-    /// settings to the HMI device are created through the component model (contract ICommunicationSettings).
-    /// </summary>
+    /// <summary>An HMI client: a device of its own that shows the visualization of a PLC.</summary>
     public class HMIVisualizationObject : ObjectBase, IHMIVisualizationObject2
     {
         private readonly CommonVisualizationClientViewSettings _viewSettings = new CommonVisualizationClientViewSettings();
-        private readonly ICommunicationSettings _hmiCommunicationSettings = HostComponentModel.Singleton.Create<ICommunicationSettings>();
+        private readonly CommunicationSettings _hmiCommunicationSettings = new CommunicationSettings();
         private readonly HMISourceCommunicationSettings _hmi2PlcCommunicationSettings = new HMISourceCommunicationSettings();
         private readonly HMIBuildTypeSettings _buildType = new HMIBuildTypeSettings();
 

@@ -13,11 +13,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
-    /// <summary>
-    /// The visualization manager of an application. The instantiation storage and the user management
-    /// are created through the component model (contracts IVisualizationClientInstantiationStorage and
-    /// IVisuUserManagement).
-    /// </summary>
+    /// <summary>The visualization manager of an application.</summary>
     public class VisualManagerObject : ObjectBase, IVisualManagerObject11
     {
         private readonly VisualManagerViewSettings _viewSettings = new VisualManagerViewSettings();
@@ -58,7 +54,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public IVisualizationClientInstantiationStorage CreateVisualizationInstantiationStorage()
         {
-            _instantiationStorage = HostComponentModel.Singleton.Create<IVisualizationClientInstantiationStorage>();
+            _instantiationStorage = new VisualizationClientInstantiationStorage();
             return _instantiationStorage;
         }
 
@@ -69,7 +65,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public void CreateVisuUserManagement()
         {
-            _visuUserMgmt = HostComponentModel.Singleton.Create<IVisuUserManagement>();
+            _visuUserMgmt = new VisuUserManagement();
         }
 
         public void InsertVisuUserManagement(IVisuUserManagement userManagement)

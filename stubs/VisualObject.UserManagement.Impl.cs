@@ -296,7 +296,7 @@ namespace PELTELOR.ElreVia.VisualObject
         {
             HostComponentModel model = HostComponentModel.Singleton;
             IObjectManager objectManager = model.Create<IObjectManager>();
-            IEngine engine = model.Create<IEngine9>();
+            IEngine engine = model.Create<IEngine9>() ?? model.Create<IEngine>();
             if (objectManager == null || engine == null)
                 throw new InvalidOperationException("The object manager or the engine is not available.");
             IProject project = engine.Projects.Projects.FirstOrDefault(p => objectManager.ExistsObject(p.Handle, objectGuid))

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualManagerEditor.HMI
 {
