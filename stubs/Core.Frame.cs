@@ -77,8 +77,28 @@ namespace PELTELOR.ElreVia.Core
             _tree.NodeMouseDoubleClick += (s, e) => OpenEditorView(_objectManager.GetMetaObjectStub(PrimaryHandle, (Guid)e.Node.Tag), Guid.Empty, null);
             _tabs.MouseUp += OnTabsMouseUp;
 
-            objectManager.ObjectAdded += (s, e) => RefreshTree();
-            engine.Projects.PrimaryProjectSwitched += (o, n) => RefreshTree();
+            objectManager.ObjectAdded += OnObjectAdded;
+            engine.Projects.PrimaryProjectSwitched += OnPrimaryProjectSwitched;
+        }
+
+        private void OnObjectAdded(object sender, ObjectEventArgs e)
+        {
+            RefreshTree();
+        }
+
+        private void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+        {
+            RefreshTree();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _objectManager.ObjectAdded -= OnObjectAdded;
+                _engine.Projects.PrimaryProjectSwitched -= OnPrimaryProjectSwitched;
+            }
+            base.Dispose(disposing);
         }
 
         private int PrimaryHandle

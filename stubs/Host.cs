@@ -58,13 +58,19 @@ namespace PELTELOR.ElreVia
 
         public VisualElementRepository ElementRepository { get; private set; }
 
+        private static StandInHost s_started;
+
         /// <summary>
-        /// Creates the host's services and registers them. Runs once per process, as the host does.
+        /// Creates the host's services and registers them. The host starts once per process; a
+        /// second call gives the started host.
         /// </summary>
         public static StandInHost Start(string[] commandLine)
         {
+            if (s_started != null)
+                return s_started;
+
             HostComponentModel cm = HostComponentModel.Singleton;
-            StandInHost host = new StandInHost();
+            StandInHost host = s_started = new StandInHost();
 
             host.ObjectManager = new HostObjectManager();
             host.Engine = new HostEngine(host.ObjectManager, commandLine);

@@ -8,34 +8,38 @@ using HostComponentModel = PELTELOR.ElreVia.Core.ComponentModel.ComponentModel;
 namespace ExampleHost
 {
     /// <summary>
-    /// The start: does the host's part. It starts the stand-in host, builds the sample project,
-    /// loads the plug-in and runs the main window.
+    /// The start: does the host's part. It starts the stand-in host, loads the plug-in, builds the
+    /// sample project and runs the main window.
     /// </summary>
     public static class Program
     {
+        private static bool s_bPlugInLoaded;
+
         [STAThread]
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
-            HostFrame frame = Start(args);
+            StandInHost host = Start(args);
+            HostFrame frame = new HostFrame(host.Engine, host.ObjectManager);
+            HostComponentModel.Singleton.FrameForm = frame;
             Application.Run(frame);
         }
 
         /// <summary>
-        /// Everything up to the main window; the tests start the program the same way.
+        /// Starts the host with the plug-in and builds a new sample project, which becomes the
+        /// primary project. The tests start the program this way, without the main window.
         /// </summary>
-        public static HostFrame Start(string[] args)
+        public static StandInHost Start(string[] args)
         {
             StandInHost host = StandInHost.Start(args);
+            if (!s_bPlugInLoaded)
+            {
+                StandInHost.RegisterPlugIn(typeof(VisualManagerEditorViewFactory).Assembly, host.Engine);
+                s_bPlugInLoaded = true;
+            }
             Sample = SampleProject.Build(host);
-            Host = host;
-            StandInHost.RegisterPlugIn(typeof(VisualManagerEditorViewFactory).Assembly, host.Engine);
-            HostFrame frame = new HostFrame(host.Engine, host.ObjectManager);
-            HostComponentModel.Singleton.FrameForm = frame;
-            return frame;
+            return host;
         }
-
-        public static StandInHost Host { get; private set; }
 
         public static SampleProject Sample { get; private set; }
     }

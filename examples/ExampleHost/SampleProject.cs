@@ -42,6 +42,8 @@ namespace ExampleHost
         public DeviceIdentification DeviceId { get; private set; }
         public Signature PlcPrg { get; private set; }
 
+        private static int s_nLibraryHandle = -1;
+
         public static SampleProject Build(StandInHost host)
         {
             var om = host.ObjectManager;
@@ -123,7 +125,8 @@ namespace ExampleHost
             remote.ViewSettings.StartVisu = "Main";
             sample.RemoteTargetVisualization = om.AddObject(h, sample.VisualManager, Guid.NewGuid(), remote, "RemoteTargetVisualization", -1);
             sample.HMIVisualization = om.AddObject(h, Guid.Empty, Guid.NewGuid(), new HMIVisualizationObject(), "HMI", -1);
-            host.SelectDeviceService.AddDevice(new Gateway(Guid.NewGuid(), "Gateway-1"), "PLC on the network", new DeviceAddress("0301.1001"));
+            if (host.SelectDeviceService.Devices.Count == 0)
+                host.SelectDeviceService.AddDevice(new Gateway(Guid.NewGuid(), "Gateway-1"), "PLC on the network", new DeviceAddress("0301.1001"));
 
             // Global text list with two languages, and the global image pool.
             var textList = new GlobalTextListObject("en", "de");
@@ -133,10 +136,14 @@ namespace ExampleHost
             pool.AddItem("Logo", new Bitmap(32, 32));
             sample.ImagePool = om.AddObject(h, Guid.Empty, Guid.NewGuid(), pool, "GlobalImagePool", -1);
 
-            // A library with the standard dialogs.
-            sample.LibraryHandle = om.AddProject("VisuDialogs, 4.1.0.0 (System)", null, true);
-            AddVisualization(host, sample.LibraryHandle, Guid.Empty, new VisualizationObject(), "NumPad2", VisualUsageType.NumPad);
-            AddVisualization(host, sample.LibraryHandle, Guid.Empty, new VisualizationObject(), "Keypad2", VisualUsageType.NumPad);
+            // A library with the standard dialogs, loaded once like a library of the host.
+            if (s_nLibraryHandle < 0)
+            {
+                s_nLibraryHandle = om.AddProject("VisuDialogs, 4.1.0.0 (System)", null, true);
+                AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "NumPad2", VisualUsageType.NumPad);
+                AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "Keypad2", VisualUsageType.NumPad);
+            }
+            sample.LibraryHandle = s_nLibraryHandle;
 
             host.ProfileManager.SetActiveProfile(new VisualizationProfile("Visualization 4.1", new Version(4, 1, 0, 0),
                 new VisualizationProfileLibrary("System", "VisuElemBase", new Version(4, 1, 0, 0))));
