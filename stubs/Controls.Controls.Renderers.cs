@@ -483,9 +483,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 combo.Text = cImmediate.ToString();
                 combo.SelectionStart = 1;
             }
-            else if (value is int nIndex && nIndex >= 0 && nIndex < combo.Items.Count)
+            else if (value is int nIndex)
             {
-                combo.SelectedIndex = nIndex;
+                if (nIndex >= 0 && nIndex < combo.Items.Count)
+                    combo.SelectedIndex = nIndex;
             }
             else
             {

@@ -1,10 +1,10 @@
-// Host stand-in: the host's main window, plain: the object tree of the primary project, editor views in
-// tabs, the Edit menu's standard commands, a menu of the plug-in's commands, the options dialog, the
-// compare view and the print preview.
+// Host stand-in: the host's main window, plain: the object tree of the primary project (F2 renames,
+// Delete removes, Insert copies an object, a right click shows the commands' context menu), editor views in tabs, the Edit menu's standard commands,
+// a menu of the plug-in's commands, the options dialog, the compare view, the print preview (pages
+// drawn onto bitmaps, so no printer is needed) and the list of command-line switches.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Commands;
@@ -50,6 +50,7 @@ namespace PELTELOR.ElreVia.Core
             fileMenu.DropDownItems.Add("Project &options...", null, (s, e) => ShowOptions());
             fileMenu.DropDownItems.Add("Co&mpare with state at start...", null, (s, e) => CompareWithStart());
             fileMenu.DropDownItems.Add("Print pre&view...", null, (s, e) => ShowPrintPreview());
+            fileMenu.DropDownItems.Add("&Messages...", null, (s, e) => ShowMessages());
             fileMenu.DropDownItems.Add("&Close view", null, (s, e) => CloseView(EditorViewInFront));
             fileMenu.DropDownItems.Add("E&xit", null, (s, e) => Close());
             ToolStripMenuItem editMenu = new ToolStripMenuItem("&Edit");
@@ -63,6 +64,9 @@ namespace PELTELOR.ElreVia.Core
             menu.Items.Add(fileMenu);
             menu.Items.Add(editMenu);
             menu.Items.Add(_commandsMenu);
+            ToolStripMenuItem helpMenu = new ToolStripMenuItem("&Help");
+            helpMenu.DropDownItems.Add("Command-line &switches...", null, (s, e) => MessageBox.Show(this, _engine.CommandLineManager.Usage, "Command-line switches"));
+            menu.Items.Add(helpMenu);
 
             _split.Panel1.Controls.Add(_tree);
             _split.Panel2.Controls.Add(_tabs);
@@ -75,15 +79,72 @@ namespace PELTELOR.ElreVia.Core
             _tabs.Enter += (s, e) => _bNavigatorActive = false;
             _tree.AfterSelect += (s, e) => OnTreeSelection();
             _tree.NodeMouseDoubleClick += (s, e) => OpenEditorView(_objectManager.GetMetaObjectStub(PrimaryHandle, (Guid)e.Node.Tag), Guid.Empty, null);
+            _tree.NodeMouseClick += OnTreeNodeMouseClick;
             _tabs.MouseUp += OnTabsMouseUp;
 
             objectManager.ObjectAdded += OnObjectAdded;
+            objectManager.ObjectRemoved += OnObjectRemoved;
+            objectManager.ObjectRenamed += OnObjectRenamed;
+            _tree.KeyDown += OnTreeKeyDown;
+            _tree.AfterLabelEdit += OnTreeAfterLabelEdit;
             engine.Projects.PrimaryProjectSwitched += OnPrimaryProjectSwitched;
         }
 
         private void OnObjectAdded(object sender, ObjectEventArgs e)
         {
             RefreshTree();
+        }
+
+        private void OnObjectRenamed(object sender, ObjectRenamedEventArgs e)
+        {
+            RefreshTree();
+        }
+
+        /// <summary>Closes the views of the removed object without saving them.</summary>
+        private void OnObjectRemoved(object sender, ObjectRemovedEventArgs e)
+        {
+            foreach (TabPage page in _tabs.TabPages.Cast<TabPage>().ToList())
+            {
+                IEditor editor = ((IEditorView)page.Tag).Editor;
+                if (editor.ProjectHandle == e.ProjectHandle && editor.ObjectGuid == e.ObjectGuid)
+                {
+                    _tabs.TabPages.Remove(page);
+                    ((IEditorView)page.Tag).Control.Dispose();
+                }
+            }
+            RefreshTree();
+        }
+
+        /// <summary>F2 renames, Delete removes and Insert adds a copy of the selected object.</summary>
+        private void OnTreeKeyDown(object sender, KeyEventArgs e)
+        {
+            TreeNode node = _tree.SelectedNode;
+            if (node == null)
+                return;
+            Guid guid = (Guid)node.Tag;
+            if (e.KeyCode == Keys.F2)
+            {
+                _tree.LabelEdit = true;
+                node.BeginEdit();
+            }
+            else if (e.KeyCode == Keys.Delete)
+                _objectManager.RemoveObject(PrimaryHandle, guid);
+            else if (e.KeyCode == Keys.Insert)
+            {
+                IMetaObject source = _objectManager.GetObjectToRead(PrimaryHandle, guid);
+                _objectManager.AddObject(PrimaryHandle, source.ParentObjectGuid, Guid.NewGuid(), source.Object, source.Name + "_Copy", -1);
+            }
+        }
+
+        private void OnTreeAfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+        {
+            _tree.LabelEdit = false;
+            if (!string.IsNullOrWhiteSpace(e.Label))
+            {
+                e.CancelEdit = true;
+                Guid guid = (Guid)e.Node.Tag;
+                BeginInvoke((Action)(() => _objectManager.RenameObject(PrimaryHandle, guid, e.Label.Trim())));
+            }
         }
 
         private void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
@@ -96,6 +157,8 @@ namespace PELTELOR.ElreVia.Core
             if (disposing)
             {
                 _objectManager.ObjectAdded -= OnObjectAdded;
+                _objectManager.ObjectRemoved -= OnObjectRemoved;
+                _objectManager.ObjectRenamed -= OnObjectRenamed;
                 _engine.Projects.PrimaryProjectSwitched -= OnPrimaryProjectSwitched;
             }
             base.Dispose(disposing);
@@ -189,6 +252,8 @@ namespace PELTELOR.ElreVia.Core
             if (page == null)
                 return;
             view.Editor.Save(true);
+            if (_tabs.TabCount == 1)
+                _tree.Focus();
             _tabs.TabPages.Remove(page);
             view.Control.Dispose();
         }
@@ -240,6 +305,15 @@ namespace PELTELOR.ElreVia.Core
                 }
                 AddNodes(node.Nodes, stub.SubObjectGuids);
             }
+        }
+
+        private void OnTreeNodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right)
+                return;
+            _tree.SelectedNode = e.Node;
+            _bNavigatorActive = true;
+            DisplayContextMenu(Guid.Empty, null, null, _tree, e.Location);
         }
 
         private void OnTreeSelection()
@@ -374,6 +448,25 @@ namespace PELTELOR.ElreVia.Core
             }
         }
 
+        private void ShowMessages()
+        {
+            HostMessageStorage storage = ComponentModel.ComponentModel.Singleton.Create<IMessageStorage>() as HostMessageStorage;
+            using (Form dialog = new Form { Text = "Messages", Size = new Size(900, 450), StartPosition = FormStartPosition.CenterParent })
+            {
+                ListBox list = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
+                foreach (IMessageCategory category in storage?.Categories ?? new IMessageCategory[0])
+                {
+                    foreach (IMessage message in storage.GetMessages(category))
+                        list.Items.Add(category + ": " + message.Text);
+                }
+                Button close = new Button { Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+                dialog.Controls.Add(list);
+                dialog.Controls.Add(close);
+                dialog.CancelButton = close;
+                dialog.ShowDialog(this);
+            }
+        }
+
         private void CompareWithStart()
         {
             Guid objectGuid = _bNavigatorActive || EditorViewInFront == null
@@ -394,13 +487,19 @@ namespace PELTELOR.ElreVia.Core
             }
             foreach (IEditorView view in GetEditorViews())
                 view.Editor.Save(true);
-            IEmbeddedDiffViewer viewer = factory.Create(_nSnapshotHandle, objectGuid, PrimaryHandle, objectGuid, false, false, false, "At start", "Current");
-            using (Form dialog = new Form { Text = "Compare " + stub.Name, Size = new Size(1000, 700), StartPosition = FormStartPosition.CenterParent })
+            bool? bEqual = ObjectComparison.CheckEquality(_objectManager.GetObjectToRead(PrimaryHandle, objectGuid).Object,
+                _objectManager.GetObjectToRead(_nSnapshotHandle, objectGuid).Object, false, false, false);
+            IEmbeddedDiffViewer viewer = factory.Create(PrimaryHandle, objectGuid, _nSnapshotHandle, objectGuid, false, false, false, "Current", "At start");
+            string stVerdict = bEqual == true ? " (unchanged since start)" : bEqual == false ? " (changed since start)" : "";
+            using (Form dialog = new Form { Text = "Compare " + stub.Name + stVerdict, Size = new Size(1000, 700), StartPosition = FormStartPosition.CenterParent })
             {
                 Button accept = new Button { Text = "Accept changes", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+                Button cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
                 viewer.Control.Dock = DockStyle.Fill;
                 dialog.Controls.Add(viewer.Control);
                 dialog.Controls.Add(accept);
+                dialog.Controls.Add(cancel);
+                dialog.CancelButton = cancel;
                 viewer.Finish(dialog.ShowDialog(this) == DialogResult.OK);
             }
             foreach (IEditorView view in GetEditorViews())
@@ -415,14 +514,42 @@ namespace PELTELOR.ElreVia.Core
                 MessageBox.Show(this, "The active view cannot be printed.", Text);
                 return;
             }
-            IPrintPainter painter = null;
-            using (PrintDocument document = new PrintDocument())
-            using (PrintPreviewDialog preview = new PrintPreviewDialog { Document = document })
+            List<Bitmap> pages = RenderPrintPages(printable);
+            using (Form preview = new Form { Text = "Print preview - " + pages.Count + " page(s)", Size = new Size(900, 800), StartPosition = FormStartPosition.CenterParent })
             {
-                document.BeginPrint += (s, e) => painter = printable.CreatePrintPainter(0, 0);
-                document.PrintPage += (s, e) => e.HasMorePages = painter != null && painter.PrintPage(e.Graphics, e.MarginBounds, out int nConsumedHeight);
+                FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true, BackColor = Color.Gray };
+                foreach (Bitmap page in pages)
+                    panel.Controls.Add(new PictureBox { Image = page, Size = page.Size, Margin = new Padding(10) });
+                Button close = new Button { Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+                preview.Controls.Add(panel);
+                preview.Controls.Add(close);
+                preview.CancelButton = close;
                 preview.ShowDialog(this);
             }
+            foreach (Bitmap page in pages)
+                page.Dispose();
+        }
+
+        /// <summary>
+        /// The pages the printable's painter draws, each onto an A4 sheet in 1/100 inch (the unit of a printer's
+        /// page) with margins of one inch.
+        /// </summary>
+        public static List<Bitmap> RenderPrintPages(IPrintable printable)
+        {
+            List<Bitmap> pages = new List<Bitmap>();
+            IPrintPainter painter = printable.CreatePrintPainter(0, 0);
+            bool bMorePages = painter != null;
+            while (bMorePages)
+            {
+                Bitmap page = new Bitmap(827, 1169);
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    bMorePages = painter.PrintPage(g, new Rectangle(100, 100, 627, 969), out int nConsumedHeight);
+                }
+                pages.Add(page);
+            }
+            return pages;
         }
 
         public bool ExistsInfoPanel(IEditorView view, object tag)

@@ -139,6 +139,9 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Not listed by the project manager (a snapshot).</summary>
         public bool Hidden { get; }
 
+        /// <summary>Its objects can only be read: the object manager refuses modifiable copies.</summary>
+        public bool ReadOnly { get; set; }
+
         public bool Primary { get; internal set; }
 
         /// <summary>The application set, or else the first application object of the project.</summary>
@@ -259,6 +262,16 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The switch descriptions of the plug-ins.</summary>
         public List<ICommandLineSwitchDescription> SwitchDescriptions { get; } = new List<ICommandLineSwitchDescription>();
+
+        /// <summary>One line per described switch: "/name  description", with "(given)" when it is on the command line.</summary>
+        public string Usage
+        {
+            get
+            {
+                return string.Join(Environment.NewLine, SwitchDescriptions.Select(d =>
+                    "/" + d.CmdName + "  " + d.CmdDescription + (d.Mandatory ? "  (mandatory)" : "") + (HasSwitch(d.CmdName) ? "  (given)" : "")));
+            }
+        }
 
         /// <summary>True if the switch (or a switch described as alias for it) is on the command line.</summary>
         public bool HasSwitch(string stName)

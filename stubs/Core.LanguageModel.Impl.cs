@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
@@ -62,13 +63,30 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return _contexts.FirstOrDefault(c => c.ApplicationGuid == applicationGuid);
         }
 
-        /// <summary>The application's context, or that of the application holding a signature of the object.</summary>
+        /// <summary>
+        /// The application's context, that of the application holding a signature of the object, or that of the
+        /// application the object lies below in its project.
+        /// </summary>
         public PreCompileContext GetContextOfObject(Guid objectGuid)
         {
             if (GetPrecompileContext(objectGuid) is PreCompileContext context)
                 return context;
             FindSignature(objectGuid, out IPreCompileContext holder);
-            return holder as PreCompileContext;
+            return holder as PreCompileContext ?? _contexts.FirstOrDefault(c => IsBelowApplication(c, objectGuid));
+        }
+
+        private static bool IsBelowApplication(PreCompileContext context, Guid objectGuid)
+        {
+            IObjectManager objectManager = ComponentModel.ComponentModel.Singleton.Create<IObjectManager>();
+            if (objectManager == null || context.ProjectHandle < 0 || !objectManager.ExistsObject(context.ProjectHandle, objectGuid))
+                return false;
+            for (IMetaObjectStub stub = objectManager.GetMetaObjectStub(context.ProjectHandle, objectGuid); stub.ParentObjectGuid != Guid.Empty;
+                 stub = objectManager.GetMetaObjectStub(context.ProjectHandle, stub.ParentObjectGuid))
+            {
+                if (stub.ParentObjectGuid == context.ApplicationGuid)
+                    return true;
+            }
+            return false;
         }
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bMergeWithExisting)

@@ -93,6 +93,8 @@ namespace PELTELOR.ElreVia.Core.Messages
     {
         private readonly Dictionary<IMessageCategory, List<IMessage>> _messages = new Dictionary<IMessageCategory, List<IMessage>>();
 
+        public IEnumerable<IMessageCategory> Categories => _messages.Keys;
+
         public void AddMessage(IMessageCategory category, IMessage message)
         {
             if (!_messages.TryGetValue(category, out List<IMessage> list))

@@ -41,11 +41,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public event ObjectModifiedEventHandler ObjectModified;
 
-        /// <summary>Never raised: the stand-in does not remove, rename or move objects.</summary>
-        public event EventHandler<ObjectRemovedEventArgs> ObjectRemoved { add { } remove { } }
+        public event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
 
-        public event EventHandler<ObjectRenamedEventArgs> ObjectRenamed { add { } remove { } }
+        public event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
 
+        /// <summary>Never raised: the stand-in does not move objects.</summary>
         public event EventHandler<ObjectMovedEventArgs> ObjectMoved { add { } remove { } }
 
         /// <summary>All projects, including the hidden snapshots.</summary>
@@ -117,6 +117,28 @@ namespace PELTELOR.ElreVia.Core.Objects
             return objectGuid;
         }
 
+        public void RenameObject(int nProjectHandle, Guid objectGuid, string stNewName)
+        {
+            StoredObject so = GetStored(nProjectHandle, objectGuid);
+            string stOldName = so.Name;
+            so.Name = stNewName;
+            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName));
+        }
+
+        /// <summary>Removes the object with its sub objects (each raises ObjectRemoved, sub objects first).</summary>
+        public void RemoveObject(int nProjectHandle, Guid objectGuid)
+        {
+            ProjectData project = GetProject(nProjectHandle);
+            StoredObject so = GetStored(nProjectHandle, objectGuid);
+            foreach (Guid subGuid in so.SubObjectGuids.ToArray())
+                RemoveObject(nProjectHandle, subGuid);
+            IMetaObject removed = GetObjectToRead(nProjectHandle, objectGuid);
+            (so.ParentGuid == Guid.Empty ? project.TopLevelGuids : project.Objects[so.ParentGuid].SubObjectGuids).Remove(objectGuid);
+            project.Objects.Remove(objectGuid);
+            project.ModifiedCopies.Remove(objectGuid);
+            ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(nProjectHandle, removed));
+        }
+
         /// <summary>Sets a property of the object (e.g. the visual property of a visualization).</summary>
         public void SetProperty(int nProjectHandle, Guid objectGuid, Guid propertyGuid, object value)
         {
@@ -179,6 +201,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
             ProjectData project = GetProject(nProjectHandle);
             StoredObject so = GetStored(nProjectHandle, objectGuid);
+            if (project.Project.ReadOnly)
+                throw new InvalidOperationException("The project " + project.Project.Id + " is read-only");
             if (!project.ModifiedCopies.TryGetValue(objectGuid, out MetaObject metaObject))
                 project.ModifiedCopies[objectGuid] = metaObject = new MetaObject(nProjectHandle, so, true);
             return metaObject;

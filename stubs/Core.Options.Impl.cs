@@ -1,4 +1,4 @@
-// Host stand-in: the option storage of the host, in memory (one root key per OptionRoot).
+// Host stand-in: the option storage of the host, in memory (one root key per OptionRoot; the project root per primary project).
 using System;
 using System.Collections.Generic;
 
@@ -6,14 +6,18 @@ namespace PELTELOR.ElreVia.Core.Options
 {
     public class HostOptionStorage : IOptionStorage
     {
-        private readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
+        private readonly Dictionary<Tuple<OptionRoot, int>, OptionKey> _roots = new Dictionary<Tuple<OptionRoot, int>, OptionKey>();
 
         public event OptionEventHandler OptionChanged;
 
         public IOptionKey GetRootKey(OptionRoot root)
         {
-            if (!_roots.TryGetValue(root, out OptionKey key))
-                _roots[root] = key = new OptionKey(this, root.ToString());
+            int nProjectHandle = root == OptionRoot.Project
+                ? ComponentModel.ComponentModel.Singleton.Create<IEngine9>()?.Projects.PrimaryProject?.Handle ?? -1
+                : -1;
+            Tuple<OptionRoot, int> rootKey = Tuple.Create(root, nProjectHandle);
+            if (!_roots.TryGetValue(rootKey, out OptionKey key))
+                _roots[rootKey] = key = new OptionKey(this, root.ToString());
             return key;
         }
 

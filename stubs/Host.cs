@@ -19,6 +19,7 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
@@ -97,7 +98,7 @@ namespace PELTELOR.ElreVia
             host.LanguageModel = new LanguageModelManager();
             cm.RegisterShared<ILanguageModelManager2>(host.LanguageModel);
             cm.RegisterShared<ILMServiceProvider>(null);
-            cm.RegisterShared<ICompilerVersionManager6>(new CompilerVersionManager(new Version(3, 5, 17, 0)));
+            cm.RegisterShared<ICompilerVersionManager6>(new CompilerVersionManager(new Version(3, 5, 18, 0)));
             cm.Register<IBuildProperty>(() => null);
             cm.Register<IInputAssistantService>(() => new InputAssistantService());
             cm.Register<IVariablesInputAssistantCategory>(() => new VariablesInputAssistantCategory(host.LanguageModel));
@@ -138,6 +139,7 @@ namespace PELTELOR.ElreVia
             cm.Register<IVisualInterfaceService2>(() => new VisualInterfaceService());
             cm.Register<IFlatVisualElementList>(() => new FlatVisualElementList());
             cm.Register<IVisualizationCountVariablesService>(() => new VisualizationCountVariablesService());
+            cm.Register<IEditorViewFactory>(() => new VisualEditorViewFactory());
             cm.Register<IInputAssistantCategoryVisuInProjectSelect>(() => new VisualizationsInProjectInputAssistantCategory());
             cm.Register<IInputAssistantCategoryVisuInLibrarySelect>(() => new VisualizationsInLibrariesInputAssistantCategory());
             cm.Register<IInputAssistantCategory>(() => new VisualizationsInProjectInputAssistantCategory(), "VisualizationsInProjectInputAssCategoryProvider");

@@ -1,5 +1,6 @@
 // Host stand-in: the compare/merge engine of the host IDE (tree alignment, comparison service, modifications table,
-// list modification algorithm) and the registration of the engine's services with the component model.
+// list modification algorithm, object equality through the registered object comparers) and the registration of the
+// engine's services with the component model.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -414,6 +415,18 @@ namespace PELTELOR.ElreVia.ProjectCompare
                     new DiffGenericListModificationAssignmentListMember(insertion)));
             }
             adapter.AssignListContent(entries.OrderBy(e => e.Key).Select(e => e.Value).ToList());
+        }
+    }
+
+    /// <summary>The host's equality check of two objects: the registered object comparer that accepts the object type decides.</summary>
+    public static class ObjectComparison
+    {
+        /// <summary>Null when no registered comparer accepts the type of the left object.</summary>
+        public static bool? CheckEquality(IObject leftObject, IObject rightObject, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties)
+        {
+            IObjectComparer comparer = Core.ComponentModel.ComponentModel.Singleton.CreateAll<IObjectComparer>()
+                .FirstOrDefault(c => c.AcceptsObjectType(leftObject.GetType(), new Type[0]));
+            return comparer?.CheckEquality(leftObject, rightObject, bIgnoreWhitespace, bIgnoreComments, bIgnoreProperties);
         }
     }
 

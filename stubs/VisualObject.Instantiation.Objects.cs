@@ -1,6 +1,7 @@
 // Host stand-in: PELTELOR.ElreVia.VisualObject, the visualization object (plain data for the object manager) and its property.
 using System;
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 
@@ -45,7 +46,7 @@ namespace PELTELOR.ElreVia.VisualObject
     }
 
     /// <summary>A visualization: its elements, hotkeys and interface variables.</summary>
-    public class VisualizationObject : ObjectBase, IVisualObject4
+    public class VisualizationObject : ObjectBase, IVisualObject4, ILanguageModelProvider
     {
         private readonly VisualElementList _elements = new VisualElementList();
         private readonly VisualizationHotkeys _hotkeys = new VisualizationHotkeys();
@@ -85,6 +86,22 @@ namespace PELTELOR.ElreVia.VisualObject
         {
             _interfaceVariables.Add(new VisualInterfaceVariable(stName, stType, bExternal));
             return this;
+        }
+
+        public Guid LanguageModelApplicationGuid
+        {
+            get { return ApplicationOfObject.Find(MetaObject); }
+        }
+
+        /// <summary>The visualization's interface as a function block named after the visualization.</summary>
+        public ISignature[] GetLanguageModel()
+        {
+            if (MetaObject == null)
+                return new ISignature[0];
+            Signature signature = new Signature(MetaObject.Name, Operator.FUNCTION_BLOCK, MetaObject.ObjectGuid);
+            foreach (VisualInterfaceVariable variable in _interfaceVariables)
+                signature.AddVariable(variable.Name, variable.Type);
+            return new ISignature[] { signature };
         }
 
         private static void SetOwner(VisualElement element, Guid owner)

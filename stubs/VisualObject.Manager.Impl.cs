@@ -6,7 +6,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using HostComponentModel = PELTELOR.ElreVia.Core.ComponentModel.ComponentModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
@@ -14,7 +16,7 @@ using PELTELOR.ElreVia.VisualElem;
 namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>The visualization manager of an application.</summary>
-    public class VisualManagerObject : ObjectBase, IVisualManagerObject11
+    public class VisualManagerObject : ObjectBase, IVisualManagerObject11, ILanguageModelProvider
     {
         private readonly VisualManagerViewSettings _viewSettings = new VisualManagerViewSettings();
         private readonly HotkeysConfiguration _hotkeys = new HotkeysConfiguration();
@@ -100,6 +102,21 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public string VisuInitializationCode { get; set; } = string.Empty;
 
+        public Guid LanguageModelApplicationGuid
+        {
+            get { return ApplicationOfObject.Find(MetaObject); }
+        }
+
+        /// <summary>The global variable CurrentVisu when the visualizations use it globally.</summary>
+        public ISignature[] GetLanguageModel()
+        {
+            if (MetaObject == null || !_viewSettings.UseCurrentVisuGlobally)
+                return new ISignature[0];
+            Signature globals = new Signature(MetaObject.Name, Operator.VAR_GLOBAL, MetaObject.ObjectGuid);
+            globals.AddVariable("CurrentVisu", "STRING");
+            return new ISignature[] { globals };
+        }
+
         public IVisualManagerFontSettings FontSettings
         {
             get { return _fontSettings; }
@@ -129,6 +146,26 @@ namespace PELTELOR.ElreVia.VisualObject
             bool bHasManager = objectManager.GetAllObjects(project.Handle)
                 .Any(guid => typeof(IVisualManagerObject).IsAssignableFrom(objectManager.GetMetaObjectStub(project.Handle, guid).ObjectType));
             return bHasManager ? EOverlayNotUsableReason.EOverlayUsable : EOverlayNotUsableReason.ENoVisualManager;
+        }
+    }
+
+    /// <summary>The application an object belongs to: the first application among its parents.</summary>
+    internal static class ApplicationOfObject
+    {
+        public static Guid Find(IMetaObject metaObject)
+        {
+            if (metaObject == null)
+                return Guid.Empty;
+            IObjectManager objectManager = HostComponentModel.Singleton.Create<IObjectManager>();
+            Guid guid = metaObject.ParentObjectGuid;
+            while (guid != Guid.Empty)
+            {
+                IMetaObjectStub stub = objectManager.GetMetaObjectStub(metaObject.ProjectHandle, guid);
+                if (typeof(IApplicationObject).IsAssignableFrom(stub.ObjectType))
+                    return guid;
+                guid = stub.ParentObjectGuid;
+            }
+            return Guid.Empty;
         }
     }
 

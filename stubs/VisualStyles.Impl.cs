@@ -148,9 +148,12 @@ namespace PELTELOR.ElreVia.VisualStyles
 
     public class StyleListItem : IStyleListItem
     {
+        private readonly bool _bWithVersion;
+
         public StyleListItem(IVisualizationStyle style, bool bWithVersion)
         {
             Style = style;
+            _bWithVersion = bWithVersion;
             DisplayNameToStore = VisualizationStylesRepository.GetStoredName(style, bWithVersion);
         }
 
@@ -160,11 +163,14 @@ namespace PELTELOR.ElreVia.VisualStyles
 
         public override string ToString()
         {
-            return Style.Name + " (" + Style.Version + ")";
+            return _bWithVersion ? Style.Name + " (" + Style.Version + ")" : Style.Name;
         }
     }
 
-    /// <summary>Lists the styles of the repository registered for IVisualizationStylesRepository2.</summary>
+    /// <summary>
+    /// Lists the styles of the repository registered for IVisualizationStylesRepository2: each style name (its newest
+    /// version), and with all versions also each version of it.
+    /// </summary>
     public class StyleListHelper : IStyleListHelper3
     {
         public IEnumerable<IStyleListItem> GetStyleListItems(bool bAllVersions)
@@ -172,10 +178,14 @@ namespace PELTELOR.ElreVia.VisualStyles
             IVisualizationStylesRepository2 repository = HostComponentModel.Singleton.Create<IVisualizationStylesRepository2>();
             if (repository == null)
                 return new IStyleListItem[0];
-            if (bAllVersions)
-                return repository.Styles.OrderBy(s => s.Name).ThenBy(s => s.Version).Select(s => new StyleListItem(s, true)).ToList();
-            return repository.Styles.GroupBy(s => s.Name).OrderBy(g => g.Key)
-                .Select(g => new StyleListItem(g.OrderByDescending(s => s.Version).First(), false)).ToList();
+            List<IStyleListItem> items = new List<IStyleListItem>();
+            foreach (IGrouping<string, IVisualizationStyle> versions in repository.Styles.GroupBy(s => s.Name).OrderBy(g => g.Key))
+            {
+                items.Add(new StyleListItem(versions.OrderByDescending(s => s.Version).First(), false));
+                if (bAllVersions)
+                    items.AddRange(versions.OrderBy(s => s.Version).Select(s => new StyleListItem(s, true)));
+            }
+            return items;
         }
     }
 

@@ -19,9 +19,10 @@ namespace ExampleHost
 {
     /// <summary>
     /// The sample project of the start: a device with an application that holds a visualization
-    /// manager with a target, a web and a remote target client, an HMI visualization, three
+    /// manager with a target, two web and a remote target client, an HMI visualization (and an HMI
+    /// device type in the device repository), three
     /// visualizations whose elements use variables and colour values, a task for the visualization,
-    /// a global text list, an image pool, and a library with two dialogs.
+    /// a global text list, an image pool, and a library with the standard dialogs.
     /// </summary>
     public class SampleProject
     {
@@ -32,6 +33,7 @@ namespace ExampleHost
         public Guid VisualManager { get; private set; }
         public Guid TargetVisualization { get; private set; }
         public Guid WebVisualization { get; private set; }
+        public Guid SecondWebVisualization { get; private set; }
         public Guid RemoteTargetVisualization { get; private set; }
         public Guid HMIVisualization { get; private set; }
         public Guid MainVisualization { get; private set; }
@@ -40,6 +42,7 @@ namespace ExampleHost
         public Guid TextList { get; private set; }
         public Guid ImagePool { get; private set; }
         public DeviceIdentification DeviceId { get; private set; }
+        public DeviceIdentification HMIDeviceId { get; private set; }
         public Signature PlcPrg { get; private set; }
 
         private static int s_nLibraryHandle = -1;
@@ -69,6 +72,7 @@ namespace ExampleHost
             settings.Set("visualization\\targetsupport\\targetvisualization_antialiasing", true);
             settings.Set("visualization\\targetsupport\\targetvisualization_fontdownloadusage", 1);
             settings.Set("visualization\\targetsupport\\targetvisualization_fontdownloaddefaulttype", 1);
+            settings.Set("visualization\\targetsupport\\targetvisualization_fontdownloadTargetFonts", "");
             settings.Set("visualization\\targetsupport\\dialogsettings_UseVisuDialogs", true);
             settings.Set("visualization\\targetsupport\\dialogsettings_numpad_preset", "VisuDialogs.NumPad2");
             settings.Set("visualization\\targetsupport\\dialogsettings_keypad_preset", "VisuDialogs.Keypad2");
@@ -93,7 +97,7 @@ namespace ExampleHost
             // The task that runs the visualization.
             Guid taskConfig = om.AddObject(h, sample.Application, Guid.NewGuid(),
                 new TaskConfigObject { TargetTaskInfo = new TargetTaskInfo(1000, 10000000, 1000) }, "Task Configuration", -1);
-            om.AddObject(h, taskConfig, Guid.NewGuid(), new TaskObject(KindOfTask.Cyclic, "T#200ms", "ms", "VISU_TASK"), "VISU_TASK", -1);
+            om.AddObject(h, taskConfig, Guid.NewGuid(), new TaskObject(KindOfTask.Cyclic, "T#200ms", "ms", "VisuElems.Visu_Prg"), "VISU_TASK", -1);
 
             // Visualizations: Main uses Sub in a frame; Unused is referenced by nobody.
             var main = new VisualizationObject()
@@ -109,7 +113,17 @@ namespace ExampleHost
             var sub = new VisualElement(1, "Button", "GenElemInst_1")
                 .SetExpression("Tap", "GVL.gCounter")
                 .AddTextColor("TextColor", "PLC_PRG.dwAlarm");
-            sample.SubVisualization = AddVisualization(host, h, sample.Application, new VisualizationObject().AddElement(sub), "Sub", VisualUsageType.Normal);
+            // Access rights of user groups on the button and a hotkey of Sub: "Operators" is an old
+            // name of group 3, group 7 is in no user management, group 2 is missing.
+            sub.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Admin", 1, VisuAccessRightType.Full));
+            sub.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Operators", 3, VisuAccessRightType.Normal));
+            sub.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Maintenance", 7, VisuAccessRightType.Invisible));
+            var subVisualization = new VisualizationObject().AddElement(sub);
+            var hotkey = new HotkeyInput(1, new Hotkey(Keys.F2));
+            hotkey.AccessRights.Add(new VisuAccessRightHotkeyInfo { GroupName = "Admin", GroupId = 1, IsOperable = true });
+            hotkey.AccessRights.Add(new VisuAccessRightHotkeyInfo { GroupName = "Maintenance", GroupId = 7, IsOperable = false });
+            subVisualization.Hotkeys.ConfiguredHotkeys.Add(hotkey);
+            sample.SubVisualization = AddVisualization(host, h, sample.Application, subVisualization, "Sub", VisualUsageType.Normal);
             sample.UnusedVisualization = AddVisualization(host, h, sample.Application,
                 new VisualizationObject().AddElement(new VisualElement(1, "Lamp", "GenElemInst_1").SetExpression("Value", "PLC_PRG.bLamp")), "Unused", VisualUsageType.Normal);
 
@@ -121,10 +135,25 @@ namespace ExampleHost
             var web = new WebVisualizationObject();
             web.ViewSettings.StartVisu = "Main";
             sample.WebVisualization = om.AddObject(h, sample.VisualManager, Guid.NewGuid(), web, "WebVisualization", -1);
+            var secondWeb = new WebVisualizationObject();
+            secondWeb.ViewSettings.StartVisu = "Sub";
+            secondWeb.ViewSettings.HtmFileName = "second.htm";
+            ((IWebVisualizationViewSettings5)secondWeb.ViewSettings).MainStartHtm = true;
+            sample.SecondWebVisualization = om.AddObject(h, sample.VisualManager, Guid.NewGuid(), secondWeb, "SecondWebVisualization", -1);
             var remote = new RemoteTargetVisualizationObject();
             remote.ViewSettings.StartVisu = "Main";
             sample.RemoteTargetVisualization = om.AddObject(h, sample.VisualManager, Guid.NewGuid(), remote, "RemoteTargetVisualization", -1);
             sample.HMIVisualization = om.AddObject(h, Guid.Empty, Guid.NewGuid(), new HMIVisualizationObject(), "HMI", -1);
+            sample.HMIDeviceId = new DeviceIdentification(4102, "1000 0002", "3.5.17.0");
+            host.DeviceRepository.AddCategory(4102, "HMI panels");
+            host.DeviceRepository.AddDevice(new DeviceDescription(sample.HMIDeviceId, new DeviceInfo
+            {
+                Name = "Stand-in HMI panel",
+                Vendor = "Stand-in",
+                OrderNumber = "SP-HMI-7",
+                Description = "Touch panel of the stand-in host",
+                Categories = new[] { 4102 },
+            }));
             if (host.SelectDeviceService.Devices.Count == 0)
                 host.SelectDeviceService.AddDevice(new Gateway(Guid.NewGuid(), "Gateway-1"), "PLC on the network", new DeviceAddress("0301.1001"));
 
@@ -132,6 +161,17 @@ namespace ExampleHost
             var textList = new GlobalTextListObject("en", "de");
             textList.AddRow("Hello", "Hello", "Hello", "Hallo");
             sample.TextList = om.AddObject(h, Guid.Empty, Guid.NewGuid(), textList, "GlobalTextList", -1);
+
+            // The user option with the fonts whose download an earlier download to the PLC decided
+            // (the fonts tab lists them): a binary archive as Base64 text.
+            var fontInfos = new FontDownloadInfoSet();
+            fontInfos.AddInfo("Arial", new FontDownloadInfo { Fontname = "Arial", DownloadActiv = true, BehaviourForDownloadDefined = true });
+            fontInfos.AddInfo("Courier New", new FontDownloadInfo { Fontname = "Courier New", DownloadActiv = false, BehaviourForDownloadDefined = true });
+            var fontInfoArchive = new System.IO.MemoryStream();
+            var fontInfoWriter = new PELTELOR.ElreVia.Core.Objects.BinaryArchiveWriter();
+            fontInfoWriter.Initialize(fontInfoArchive, System.Text.Encoding.UTF8);
+            fontInfoWriter.Save(fontInfos);
+            host.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.User).CreateSubKey("{246001F4-279D-43AC-B241-948EB31120E1}")["Fontdownloadinformation"] = Convert.ToBase64String(fontInfoArchive.ToArray());
             var pool = new GlobalImagePoolObject();
             pool.AddItem("Logo", new Bitmap(32, 32));
             sample.ImagePool = om.AddObject(h, Guid.Empty, Guid.NewGuid(), pool, "GlobalImagePool", -1);
@@ -142,6 +182,8 @@ namespace ExampleHost
                 s_nLibraryHandle = om.AddProject("VisuDialogs, 4.1.0.0 (System)", null, true);
                 AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "NumPad2", VisualUsageType.NumPad);
                 AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "Keypad2", VisualUsageType.NumPad);
+                AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "Login", VisualUsageType.LoginVisualization);
+                AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "InputWithLimits", VisualUsageType.Dialog);
             }
             sample.LibraryHandle = s_nLibraryHandle;
 

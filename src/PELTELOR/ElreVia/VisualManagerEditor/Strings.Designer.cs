@@ -475,11 +475,29 @@ namespace PELTELOR.ElreVia.VisualManagerEditor {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Add row.
+        /// </summary>
+        internal static string FontSettings_AddFontRow {
+            get {
+                return ResourceManager.GetString("FontSettings_AddFontRow", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Reduce font size automatically.
         /// </summary>
         internal static string FontSettings_BoxFontReduction {
             get {
                 return ResourceManager.GetString("FontSettings_BoxFontReduction", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete row.
+        /// </summary>
+        internal static string FontSettings_DeleteFontRow {
+            get {
+                return ResourceManager.GetString("FontSettings_DeleteFontRow", resourceCulture);
             }
         }
         
@@ -525,6 +543,24 @@ namespace PELTELOR.ElreVia.VisualManagerEditor {
         internal static string FontSettings_General {
             get {
                 return ResourceManager.GetString("FontSettings_General", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Move down.
+        /// </summary>
+        internal static string FontSettings_MoveFontDown {
+            get {
+                return ResourceManager.GetString("FontSettings_MoveFontDown", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Move up.
+        /// </summary>
+        internal static string FontSettings_MoveFontUp {
+            get {
+                return ResourceManager.GetString("FontSettings_MoveFontUp", resourceCulture);
             }
         }
         

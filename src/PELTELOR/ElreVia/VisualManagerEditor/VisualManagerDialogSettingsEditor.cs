@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
         private static string[] GetDialogs(int searchType, bool bUseVisuDialogs)
         {
             List<IMetaObjectStub> stubs = new List<IMetaObjectStub>();
-            return Utilities.GetAllDialogs(searchType, false, ref stubs, bUseVisuDialogs);
+            return Utilities.GetAllDialogs(searchType, true, ref stubs, bUseVisuDialogs);
         }
 
         /// <summary>

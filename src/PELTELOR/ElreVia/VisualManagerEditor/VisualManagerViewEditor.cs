@@ -23,6 +23,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 
         private bool _bDuringReload = false;
 
+        private bool _bInitializationCodeEditorInitialized = false;
+
         public VisualManagerViewEditor()
         {
             InitializeComponent();
@@ -232,6 +234,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 
         private void InitializeInitializationCodeEditor()
         {
+            if (_bInitializationCodeEditorInitialized)
+                return;
+            _bInitializationCodeEditorInitialized = true;
             Guid applicationGuid = Utilities.GetApplicationGuid(_parentEditor.ProjectHandle, _parentEditor.ObjectGuid);
             IInputAssistantCategory[] categories = new IInputAssistantCategory[] { APEnvironment.CreatePOUsInputAssistantCategory() };
             _iecInitializationCode.InitializeIntellisense(_parentEditor.ProjectHandle, applicationGuid, categories, categories, null);

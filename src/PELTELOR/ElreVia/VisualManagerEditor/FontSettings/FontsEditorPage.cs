@@ -85,6 +85,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 		private System.Windows.Forms.ErrorProvider _infoProviderFontDownload;
 		private System.Windows.Forms.GroupBox _groupAvailableFonts;
 		private TreeTableView _ttvCurrentFonts;
+		private System.Windows.Forms.CheckBox _checkAutoFontSizeReduction;
+		private System.Windows.Forms.Button _buttonAddFontRow;
+		private System.Windows.Forms.Button _buttonDeleteFontRow;
+		private System.Windows.Forms.Button _buttonMoveFontUp;
+		private System.Windows.Forms.Button _buttonMoveFontDown;
+
+		private bool _bRefreshAutoAdjustSize = false;
 		
 		#endregion
 
@@ -199,6 +206,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
                         _ttvFonts.Visible = false;
                         _labelInfo.Visible = true;
                     }
+
+                    IVisualManagerObject10 visuMgrObj10 = _parentEditor.GetObjectToRead().Object as IVisualManagerObject10;
+                    Refresh_AutoAdjustSize(visuMgrObj10 != null && visuMgrObj10.FontSettings != null && visuMgrObj10.FontSettings.AutoFontSizeReduction);
                 }
                 else
                 {
@@ -922,12 +932,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			_model.UpdateTableAfterRowIsDeleted(iRowIndexToDelete);
 		}
 
-		/// <summary>
-		/// The page has no control for the automatic font size reduction, and the font table does
-		/// not depend on it, so there is nothing to refresh.
-		/// </summary>
 		internal void Refresh_AutoAdjustSize(bool bAutoFontSizeReduction)
 		{
+			_bRefreshAutoAdjustSize = true;
+			_checkAutoFontSizeReduction.Checked = bAutoFontSizeReduction;
+			_bRefreshAutoAdjustSize = false;
 		}
 
 		//the language column of the selection can be deleted, as with the standard delete command
@@ -976,6 +985,81 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			else
 				gdCategory = cmd.Category;
 			return gdCategory == ElreVia.VisualManagerEditor.FontSettings.VisualManagerCommandCategory.Guid;
+		}
+
+		private void _checkAutoFontSizeReduction_CheckedChanged(object sender, System.EventArgs e)
+		{
+			if (!_bRefreshAutoAdjustSize)
+				PerformUndoAction(new GeneralFontSizeReductionUndoAction(this, _checkAutoFontSizeReduction.Checked));
+		}
+
+		private void _buttonAddFontRow_Click(object sender, System.EventArgs e)
+		{
+			// The model shows at most ten font rows.
+			if (_model == null || FontRowCount >= 10 || !EnsureLanguageFontsConfig())
+				return;
+			PerformUndoAction(new AddDeleteFontRowUndoAction(this, -1, true, FontRowCount, null));
+		}
+
+		private void _buttonDeleteFontRow_Click(object sender, System.EventArgs e)
+		{
+			// One font row always stays.
+			int iRow = SelectedFontRow;
+			if (iRow < 1 || FontRowCount < 2 || !EnsureLanguageFontsConfig())
+				return;
+			PerformUndoAction(new AddDeleteFontRowUndoAction(this, iRow, false, FontRowCount, _model.GetFontNode(iRow)));
+		}
+
+		private void _buttonMoveFontUp_Click(object sender, System.EventArgs e)
+		{
+			MoveSelectedFont(false);
+		}
+
+		private void _buttonMoveFontDown_Click(object sender, System.EventArgs e)
+		{
+			MoveSelectedFont(true);
+		}
+
+		private void MoveSelectedFont(bool bDown)
+		{
+			int iRow = SelectedFontRow;
+			int iOtherRow = bDown ? iRow + 1 : iRow - 1;
+			if (iRow < 1 || iOtherRow < 1 || iOtherRow > FontRowCount || !SelectionIsInLanguageColumn() || !EnsureLanguageFontsConfig())
+				return;
+			int iColumn;
+			_ttvFonts.GetFocusedNode(out iColumn);
+			PerformUndoAction(new FontCellMoveUndoAction(this, bDown, SelectedLanguage, iRow));
+
+			// The selection follows the moved font.
+			TreeTableViewNode ttvNode = _ttvFonts.GetViewNode(_model.GetFontNode(iOtherRow));
+			_ttvFonts.DeselectAll();
+			ttvNode.Selected = true;
+			ttvNode.Focus(iColumn);
+		}
+
+		private int FontRowCount
+		{
+			get { return _model.Sentinel.ChildCount - 1; }
+		}
+
+		//font row of the single selected node, -1 without one (row 0 is the size factor row)
+		private int SelectedFontRow
+		{
+			get
+			{
+				if (_model == null || _ttvFonts.SelectedNodes.Count != 1)
+					return -1;
+				TreeTableViewNode[] nodeArr = new TreeTableViewNode[1];
+				_ttvFonts.SelectedNodes.CopyTo(nodeArr, 0);
+				return nodeArr[0].Index;
+			}
+		}
+
+		private bool EnsureLanguageFontsConfig()
+		{
+			if (GetLanguageFontsConfig(true) == null)
+				CreateLanguageFontsConfig();
+			return GetLanguageFontsConfig(true) != null;
 		}
 
 		#endregion
@@ -1370,6 +1454,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			this._toolTipFontRadio3 = new System.Windows.Forms.ToolTip(this.components);
 			this._errorProviderFontDownload = new System.Windows.Forms.ErrorProvider(this.components);
 			this._infoProviderFontDownload = new System.Windows.Forms.ErrorProvider(this.components);
+			this._checkAutoFontSizeReduction = new System.Windows.Forms.CheckBox();
+			this._buttonAddFontRow = new System.Windows.Forms.Button();
+			this._buttonDeleteFontRow = new System.Windows.Forms.Button();
+			this._buttonMoveFontUp = new System.Windows.Forms.Button();
+			this._buttonMoveFontDown = new System.Windows.Forms.Button();
 			this._groupFonts.SuspendLayout();
 			this._groupDownloadFonts.SuspendLayout();
 			this._panelFontRange.SuspendLayout();
@@ -1385,6 +1474,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			resources.ApplyResources(this._groupFonts, "_groupFonts");
 			this._groupFonts.Controls.Add(this._labelInfo);
 			this._groupFonts.Controls.Add(this._ttvFonts);
+			this._groupFonts.Controls.Add(this._checkAutoFontSizeReduction);
+			this._groupFonts.Controls.Add(this._buttonAddFontRow);
+			this._groupFonts.Controls.Add(this._buttonDeleteFontRow);
+			this._groupFonts.Controls.Add(this._buttonMoveFontUp);
+			this._groupFonts.Controls.Add(this._buttonMoveFontDown);
 			this._groupFonts.Name = "_groupFonts";
 			this._groupFonts.TabStop = false;
 			// 
@@ -1421,6 +1515,55 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 			this._ttvFonts.ToggleOnDblClk = false;
 			this._ttvFonts.MouseDown += new System.Windows.Forms.MouseEventHandler(this._ttvFonts_MouseDown);
 			this._ttvFonts.MouseUp += new System.Windows.Forms.MouseEventHandler(this._ttvFonts_MouseUp);
+			// 
+			// _checkAutoFontSizeReduction
+			// 
+			this._checkAutoFontSizeReduction.AutoSize = true;
+			this._checkAutoFontSizeReduction.Location = new System.Drawing.Point(6, 19);
+			this._checkAutoFontSizeReduction.Name = "_checkAutoFontSizeReduction";
+			this._checkAutoFontSizeReduction.Text = Strings.FontSettings_BoxFontReduction;
+			this._checkAutoFontSizeReduction.UseVisualStyleBackColor = true;
+			this._checkAutoFontSizeReduction.CheckedChanged += new System.EventHandler(this._checkAutoFontSizeReduction_CheckedChanged);
+			// 
+			// _buttonAddFontRow
+			// 
+			this._buttonAddFontRow.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+			this._buttonAddFontRow.Location = new System.Drawing.Point(498, 42);
+			this._buttonAddFontRow.Name = "_buttonAddFontRow";
+			this._buttonAddFontRow.Size = new System.Drawing.Size(90, 23);
+			this._buttonAddFontRow.Text = Strings.FontSettings_AddFontRow;
+			this._buttonAddFontRow.UseVisualStyleBackColor = true;
+			this._buttonAddFontRow.Click += new System.EventHandler(this._buttonAddFontRow_Click);
+			// 
+			// _buttonDeleteFontRow
+			// 
+			this._buttonDeleteFontRow.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+			this._buttonDeleteFontRow.Location = new System.Drawing.Point(498, 67);
+			this._buttonDeleteFontRow.Name = "_buttonDeleteFontRow";
+			this._buttonDeleteFontRow.Size = new System.Drawing.Size(90, 23);
+			this._buttonDeleteFontRow.Text = Strings.FontSettings_DeleteFontRow;
+			this._buttonDeleteFontRow.UseVisualStyleBackColor = true;
+			this._buttonDeleteFontRow.Click += new System.EventHandler(this._buttonDeleteFontRow_Click);
+			// 
+			// _buttonMoveFontUp
+			// 
+			this._buttonMoveFontUp.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+			this._buttonMoveFontUp.Location = new System.Drawing.Point(498, 92);
+			this._buttonMoveFontUp.Name = "_buttonMoveFontUp";
+			this._buttonMoveFontUp.Size = new System.Drawing.Size(90, 23);
+			this._buttonMoveFontUp.Text = Strings.FontSettings_MoveFontUp;
+			this._buttonMoveFontUp.UseVisualStyleBackColor = true;
+			this._buttonMoveFontUp.Click += new System.EventHandler(this._buttonMoveFontUp_Click);
+			// 
+			// _buttonMoveFontDown
+			// 
+			this._buttonMoveFontDown.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+			this._buttonMoveFontDown.Location = new System.Drawing.Point(498, 117);
+			this._buttonMoveFontDown.Name = "_buttonMoveFontDown";
+			this._buttonMoveFontDown.Size = new System.Drawing.Size(90, 23);
+			this._buttonMoveFontDown.Text = Strings.FontSettings_MoveFontDown;
+			this._buttonMoveFontDown.UseVisualStyleBackColor = true;
+			this._buttonMoveFontDown.Click += new System.EventHandler(this._buttonMoveFontDown_Click);
 			// 
 			// _groupDownloadFonts
 			// 

@@ -132,9 +132,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.HMI
         // Centred italic text marks the empty state; writing through SelectedText applies the
         // alignment and font only to this text.
         this._richTextBox.SelectionAlignment = HorizontalAlignment.Center;
-        // The text box takes the font into its own formatting when assigned, so the temporary font
-        // can be disposed at the end of the block.
-        using (Font fontItalic = new Font(base.Font, FontStyle.Italic))
+        // The text box keeps a reference to the font it is given, so the font is not disposed.
+        Font fontItalic = new Font(base.Font, FontStyle.Italic);
         {
           this._richTextBox.SelectionFont = fontItalic;
           this._richTextBox.SelectedText = Strings.DeviceInformationNothingSelected;
@@ -223,7 +222,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.HMI
     {
       // The bold font is only needed for the caption; the value is written in the control's normal
       // font.
-      using (Font boldFont = new Font(base.Font, FontStyle.Bold))
+      Font boldFont = new Font(base.Font, FontStyle.Bold);
       {
         textBox.SelectionFont = boldFont;
         textBox.SelectedText = stCaption + " ";

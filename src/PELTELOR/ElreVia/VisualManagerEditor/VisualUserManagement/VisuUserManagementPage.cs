@@ -2747,7 +2747,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     /// <param name="e">Event to handle.</param>
     private void _btLoadGroupsToOptions_Click(object sender, EventArgs e)
     {
-      if (_ttvGroups.GetNodeCount(false) == 1)
+      if (_ttvGroups.GetNodeCount(false) == 2)
       {
         // avoid call because of only standard dummy none group
         APEnvironment.MessageService.Error(Strings.LoadGroupsNoGroups, "VisualManagerEditor_LoadGroupsNoGroups_Error");
