@@ -43,6 +43,8 @@ namespace ExampleHost
         public Guid ImagePool { get; private set; }
         public DeviceIdentification DeviceId { get; private set; }
         public DeviceIdentification HMIDeviceId { get; private set; }
+        public Guid RtsDevice { get; private set; }
+        public Guid RtsVisualManager { get; private set; }
         public Signature PlcPrg { get; private set; }
 
         private static int s_nLibraryHandle = -1;
@@ -189,6 +191,16 @@ namespace ExampleHost
 
             host.ProfileManager.SetActiveProfile(new VisualizationProfile("Visualization 4.1", new Version(4, 1, 0, 0),
                 new VisualizationProfileLibrary("System", "VisuElemBase", new Version(4, 1, 0, 0))));
+
+            // A second PLC whose runtime (3.5.18) allows the runtime-based user management, with a manager of its own.
+            var rtsDeviceId = new DeviceIdentification(4096, "1000 0002", "3.5.18.0");
+            var rtsSettings = new TargetSettings();
+            rtsSettings.Set("runtime_identification\\version", "3.5.18.0");
+            host.TargetSettingsManager.Add(rtsDeviceId, rtsSettings);
+            sample.RtsDevice = om.AddObject(h, Guid.Empty, Guid.NewGuid(), new DeviceObject(rtsDeviceId), "Device 3.5.18", -1);
+            host.OnlineManager.ConfigureDevice(sample.RtsDevice);
+            Guid rtsApplication = om.AddObject(h, sample.RtsDevice, Guid.NewGuid(), new PlainApplicationObject(), "Application", -1);
+            sample.RtsVisualManager = om.AddObject(h, rtsApplication, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager", -1);
             return sample;
         }
 

@@ -152,12 +152,21 @@ namespace VisualManagerEditor.Tests
         }
 
         [Fact]
-        public void FontRowsAreAddedDeletedAndMovedWithUndo()
+        public void FontRowsAndSizeReductionChangeWithUndo()
         {
             using (var t = new TestHost())
             {
                 var page = OpenFontsTab(t, out IEditorView view);
                 TreeTableView ttv = Fonts(page);
+                var reduction = TestHost.Find<CheckBox>(page, "_checkAutoFontSizeReduction");
+                reduction.Checked = true;
+                view.ExecuteStandardCommand(CommandGuids.EditUndo);
+                ((IEditor)view).Save(true);
+                Assert.False(reduction.Checked || t.Read<IVisualManagerObject10>(t.Sample.VisualManager).FontSettings.AutoFontSizeReduction);
+                view.ExecuteStandardCommand(CommandGuids.EditRedo);
+                ((IEditor)view).Save(true);
+                Assert.True(reduction.Checked && t.Read<IVisualManagerObject10>(t.Sample.VisualManager).FontSettings.AutoFontSizeReduction);
+
                 ttv.GetModelNode(ttv.Nodes[1]).SetValue(1, "Arial");
                 ttv.GetModelNode(ttv.Nodes[2]).SetValue(1, "serif");
                 ttv.GetModelNode(ttv.Nodes[3]).SetValue(1, "monospace");
