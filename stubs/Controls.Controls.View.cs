@@ -1870,6 +1870,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return base.IsInputKey(keyData);
         }
 
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (_editControl != null && (keyData == Keys.Enter || keyData == Keys.Escape))
+            {
+                FinishEdit(keyData == Keys.Enter);
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);

@@ -348,44 +348,53 @@ namespace VisualManagerEditor.Tests
         [Fact]
         public void BackgroundImageConfigurationIsStoredCheckedAndSavedAsDefault()
         {
+            string stStorage = BackImageStorageHelper.StorageDirectory;
+            BackImageStorageHelper.StorageDirectory = Path.Combine(Path.GetTempPath(), "mgr-tests-" + Guid.NewGuid());
             using (var t = new TestHost())
             {
-                BackImageStorageHelper.StorageDirectory = Path.Combine(Path.GetTempPath(), "mgr-tests-" + Guid.NewGuid());
-                var view = t.Open(t.Sample.VisualManager);
-                var page = Page<VisualManagerViewEditorAdvanced>(view);
-                var id = TestHost.Find<TextBox>(page, "_txtImageID");
-                id.Text = "Nope";
-                Assert.NotEqual("", Error(page, "_txtImageID"));
-                id.Text = "Logo";
-                Assert.Equal("", Error(page, "_txtImageID"));
-                TestHost.Find<TextBox>(page, "_txtLeft").Text = "10";
-                TestHost.Find<TextBox>(page, "_txtTop").Text = "20";
-                TestHost.Find<TextBox>(page, "_txtRight").Text = "300";
-                TestHost.Find<TextBox>(page, "_txtBottom").Text = "200";
-                TestHost.Find<CheckBox>(page, "_cbWarning").Checked = true;
-                TestHost.Find<CheckBox>(page, "_cbLimit").Checked = true;
-                ((IEditor)view).Save(true);
-
-                var settings = Settings(t);
-                Assert.Equal(new object[] { "Logo", 10, 20, 300, 200, true, true },
-                    new object[] { settings.BackImage, settings.BackImageLeft, settings.BackImageTop, settings.BackImageRight, settings.BackImageBot, settings.BackImageWarning, settings.BackImageLimit });
-
-                TestHost.Find<Button>(page, "_btnSave").PerformClick();
-                id.Text = "";
-                TestHost.Find<TextBox>(page, "_txtRight").Text = "5";
-                Assert.NotEqual("", Error(page, "_txtLeft"));
-                var load = TestHost.Find<Button>(page, "_btnLoad");
-                for (int i = 0; i < 40 && !load.Enabled; i++)
+                try
                 {
-                    System.Threading.Thread.Sleep(50);
-                    Application.DoEvents();
+                    var view = t.Open(t.Sample.VisualManager);
+                    var page = Page<VisualManagerViewEditorAdvanced>(view);
+                    var id = TestHost.Find<TextBox>(page, "_txtImageID");
+                    id.Text = "Nope";
+                    Assert.NotEqual("", Error(page, "_txtImageID"));
+                    id.Text = "Logo";
+                    Assert.Equal("", Error(page, "_txtImageID"));
+                    TestHost.Find<TextBox>(page, "_txtLeft").Text = "10";
+                    TestHost.Find<TextBox>(page, "_txtTop").Text = "20";
+                    TestHost.Find<TextBox>(page, "_txtRight").Text = "300";
+                    TestHost.Find<TextBox>(page, "_txtBottom").Text = "200";
+                    TestHost.Find<CheckBox>(page, "_cbWarning").Checked = true;
+                    TestHost.Find<CheckBox>(page, "_cbLimit").Checked = true;
+                    ((IEditor)view).Save(true);
+
+                    var settings = Settings(t);
+                    Assert.Equal(new object[] { "Logo", 10, 20, 300, 200, true, true },
+                        new object[] { settings.BackImage, settings.BackImageLeft, settings.BackImageTop, settings.BackImageRight, settings.BackImageBot, settings.BackImageWarning, settings.BackImageLimit });
+
+                    TestHost.Find<Button>(page, "_btnSave").PerformClick();
+                    id.Text = "";
+                    TestHost.Find<TextBox>(page, "_txtRight").Text = "5";
+                    Assert.NotEqual("", Error(page, "_txtLeft"));
+                    var load = TestHost.Find<Button>(page, "_btnLoad");
+                    for (int i = 0; i < 40 && !load.Enabled; i++)
+                    {
+                        System.Threading.Thread.Sleep(50);
+                        Application.DoEvents();
+                    }
+                    load.PerformClick();
+                    Assert.Equal("300", TestHost.Find<TextBox>(page, "_txtRight").Text);
+                    Assert.Equal("", Error(page, "_txtLeft"));
+                    ((IEditor)view).Save(true);
+                    Assert.Equal("Logo", Settings(t).BackImage);
+                    Assert.Equal(300, Settings(t).BackImageRight);
                 }
-                load.PerformClick();
-                Assert.Equal("300", TestHost.Find<TextBox>(page, "_txtRight").Text);
-                Assert.Equal("", Error(page, "_txtLeft"));
-                ((IEditor)view).Save(true);
-                Assert.Equal("Logo", Settings(t).BackImage);
-                Assert.Equal(300, Settings(t).BackImageRight);
+                finally
+                {
+                    Directory.Delete(BackImageStorageHelper.StorageDirectory, true);
+                    BackImageStorageHelper.StorageDirectory = stStorage;
+                }
             }
         }
 

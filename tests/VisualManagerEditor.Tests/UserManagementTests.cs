@@ -139,6 +139,10 @@ namespace VisualManagerEditor.Tests
                 Assert.Equal("VisuUserManagement.VUM_LoginVisualization", ((IWebVisualizationViewSettings7)t.Read<IWebVisualizationObject>(t.Sample.WebVisualization).ViewSettings).LoginVisu);
                 Assert.Equal(VisuUserDataDownload.Always, PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement.OptionsHelper.UserDataDownload);
                 Assert.DoesNotContain(TestHost.Find<TabControl>(page, "_tcVisuUserManagement").TabPages.Cast<TabPage>(), p => p.Name == "_tabUsers");
+
+                Edit(page, "_ttvGroups", 1, VisuGroupNode.COLIDX_MAPPING_RTS, "Maintainers");
+                ((IEditor)view).Save(true);
+                Assert.Equal("Maintainers", ((IVisuGroup2)Stored(t).GetGroups()["Service"]).MappedGroupName);
             }
         }
 
@@ -243,6 +247,7 @@ namespace VisualManagerEditor.Tests
                 IEditorView view;
                 var page = OpenWithDefault(t, out view);
                 SelectTab(page, "_tabSettings");
+                Assert.False(TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Enabled);
                 TestHost.Find<CheckBox>(page, "_cbLoginSettings").Checked = true;
                 Assert.True(TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Enabled);
                 TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Value = 5;

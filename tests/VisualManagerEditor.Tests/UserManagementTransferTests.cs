@@ -395,5 +395,33 @@ namespace VisualManagerEditor.Tests
                 Assert.Equal("_Admin,Service", OptionsHelper.POULibUserMgmtUsageSpecify);
             }
         }
+
+        [Fact]
+        public void UpdateOfAPouVisualizationFollowsTheProjectOption()
+        {
+            using (var t = new TestHost())
+            {
+                var page = OpenPageWithDefaultUserManagement(t, out _);
+                var button = new VisualElement(1, "Button", "GenElemInst_1");
+                button.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Admin", 1, VisuAccessRightType.Full));
+                button.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Service", 2, VisuAccessRightType.Normal));
+                Guid pouVisu = t.ObjectManager.AddObject(t.ProjectHandle, Guid.Empty, Guid.NewGuid(), new VisualizationObject().AddElement(button), "PouVisu", -1);
+                var dialog = new VisuUserMgmtUpdateDialog(page);
+                TestHost.Find<RadioButton>(dialog, "_radioUpdateDelete").Checked = true;
+                Func<string> rights = () => string.Join(",", ((IVisualElem14)t.Read<IVisualObject4>(pouVisu).VisualElemList[0]).UserMgmtAccesRights.Cast<IVisuAccessRightInfo>().Select(r => r.GroupName));
+
+                OptionsHelper.POULibUserMgmtUsage = POULibUserMgmtUsage.None;
+                t.Host.MessageService.PromptAnswers.Enqueue(PromptResult.OK);
+                Handler(dialog, "_buttonUpdate_Click");
+                Assert.Equal("Admin,Service", rights());
+
+                OptionsHelper.POULibUserMgmtUsage = POULibUserMgmtUsage.Specify;
+                OptionsHelper.POULibUserMgmtUsageSpecify = "Admin,Operator";
+                t.Host.MessageService.PromptAnswers.Enqueue(PromptResult.OK);
+                Handler(dialog, "_buttonUpdate_Click");
+                Assert.Equal("Admin", rights());
+                dialog.Dispose();
+            }
+        }
     }
 }

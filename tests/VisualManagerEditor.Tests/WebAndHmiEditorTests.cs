@@ -1,11 +1,13 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.VisualManagerEditor.HMI;
 using PELTELOR.ElreVia.VisualObject;
@@ -98,6 +100,28 @@ namespace VisualManagerEditor.Tests
                 ((IEditor)view).Save(true);
 
                 Assert.Equal(200, WebSettings(t, t.Sample.WebVisualization).UpdateRate);
+            }
+        }
+
+        [Fact]
+        public void WebVisualizationOffersToAdjustTheVisuTaskToTheClientsUpdateRates()
+        {
+            using (var t = new TestHost())
+            {
+                var view = t.Open(t.Sample.WebVisualization);
+                var link = TestHost.Find<LinkLabel>(view.Control, "_llAdjustVisuTask");
+                Assert.False(link.Visible);
+                TestHost.Find<TextBox>(view.Control, "_tbUpdateRate").Text = "150";
+                object adjuster = view.Control.GetType().GetField("m_taskAdjuster", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view.Control);
+                adjuster.GetType().GetMethod("OnTimerTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(adjuster, new object[] { null, EventArgs.Empty });
+                Assert.True(link.Visible);
+                Assert.Contains("50 ms", link.Text);
+
+                // The task follows the greatest common divisor of the update rates (150 here, 200 on the other clients).
+                adjuster.GetType().GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(adjuster, new object[] { link, EventArgs.Empty });
+                Assert.False(link.Visible);
+                var task = t.ObjectManager.GetAllObjects(t.ProjectHandle).Select(g => t.ObjectManager.GetObjectToRead(t.ProjectHandle, g).Object).OfType<ITaskObject>().Single();
+                Assert.Equal("50", task.Interval);
             }
         }
 

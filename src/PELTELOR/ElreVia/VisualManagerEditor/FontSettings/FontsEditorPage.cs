@@ -989,7 +989,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 
 		private void _checkAutoFontSizeReduction_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (!_bRefreshAutoAdjustSize)
+			// Undo and redo of the page need the language fonts configuration.
+			if (!_bRefreshAutoAdjustSize && EnsureLanguageFontsConfig())
 				PerformUndoAction(new GeneralFontSizeReductionUndoAction(this, _checkAutoFontSizeReduction.Checked));
 		}
 
