@@ -248,6 +248,7 @@ namespace VisualManagerEditor.Tests
                 var page = OpenWithDefault(t, out view);
                 SelectTab(page, "_tabSettings");
                 Assert.False(TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Enabled);
+                Assert.False(TestHost.Find<Label>(page, "_labelLoginMinutes").Enabled);
                 TestHost.Find<CheckBox>(page, "_cbLoginSettings").Checked = true;
                 Assert.True(TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Enabled);
                 TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Value = 5;
