@@ -45,6 +45,7 @@ namespace ExampleHost
         public DeviceIdentification HMIDeviceId { get; private set; }
         public Guid RtsDevice { get; private set; }
         public Guid RtsVisualManager { get; private set; }
+        public Guid RtsWebVisualization { get; private set; }
         public Signature PlcPrg { get; private set; }
 
         private static int s_nLibraryHandle = -1;
@@ -201,6 +202,7 @@ namespace ExampleHost
             host.OnlineManager.ConfigureDevice(sample.RtsDevice);
             Guid rtsApplication = om.AddObject(h, sample.RtsDevice, Guid.NewGuid(), new PlainApplicationObject(), "Application", -1);
             sample.RtsVisualManager = om.AddObject(h, rtsApplication, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager", -1);
+            sample.RtsWebVisualization = om.AddObject(h, sample.RtsVisualManager, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization", -1);
             return sample;
         }
 

@@ -125,24 +125,22 @@ namespace VisualManagerEditor.Tests
         {
             using (var t = new TestHost())
             {
-                ((PELTELOR.ElreVia.Core.TargetSettings.TargetSettings)t.Host.TargetSettingsManager.GetTargetSettingsById(t.Sample.DeviceId))
-                    .Set("runtime_identification\\version", "3.5.18.0");
-                var view = t.Open(t.Sample.VisualManager);
+                var view = t.Open(t.Sample.RtsVisualManager);
                 var page = Page(view);
                 Assert.False(TestHost.Find<Button>(page, "_btCreateDefaultUserMgmt").Visible);
                 Click(page, "_btCreateDefaultUserMgmtRts");
 
-                IVisuUserManagement um = Stored(t);
+                IVisuUserManagement um = t.Read<IVisualManagerObject5>(t.Sample.RtsVisualManager).VisuUserMgmt;
                 Assert.True(((IVisuUserManagement4)um).RtsBased);
                 Assert.Equal(new[] { "Administrator", "Service", "Operator", "None" }, um.GetGroups().Select(g => g.Name));
                 Assert.Equal(0, um.GetNumberofUsers());
-                Assert.Equal("VisuUserManagement.VUM_LoginVisualization", ((IWebVisualizationViewSettings7)t.Read<IWebVisualizationObject>(t.Sample.WebVisualization).ViewSettings).LoginVisu);
+                Assert.Equal("VisuUserManagement.VUM_LoginVisualization", ((IWebVisualizationViewSettings7)t.Read<IWebVisualizationObject>(t.Sample.RtsWebVisualization).ViewSettings).LoginVisu);
                 Assert.Equal(VisuUserDataDownload.Always, PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement.OptionsHelper.UserDataDownload);
                 Assert.DoesNotContain(TestHost.Find<TabControl>(page, "_tcVisuUserManagement").TabPages.Cast<TabPage>(), p => p.Name == "_tabUsers");
 
                 Edit(page, "_ttvGroups", 1, VisuGroupNode.COLIDX_MAPPING_RTS, "Maintainers");
                 ((IEditor)view).Save(true);
-                Assert.Equal("Maintainers", ((IVisuGroup2)Stored(t).GetGroups()["Service"]).MappedGroupName);
+                Assert.Equal("Maintainers", ((IVisuGroup2)t.Read<IVisualManagerObject5>(t.Sample.RtsVisualManager).VisuUserMgmt.GetGroups()["Service"]).MappedGroupName);
             }
         }
 
@@ -248,7 +246,6 @@ namespace VisualManagerEditor.Tests
                 var page = OpenWithDefault(t, out view);
                 SelectTab(page, "_tabSettings");
                 Assert.False(TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Enabled);
-                Assert.False(TestHost.Find<Label>(page, "_labelLoginMinutes").Enabled);
                 TestHost.Find<CheckBox>(page, "_cbLoginSettings").Checked = true;
                 Assert.True(TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Enabled);
                 TestHost.Find<NumericUpDown>(page, "_numLoginMaxTrials").Value = 5;

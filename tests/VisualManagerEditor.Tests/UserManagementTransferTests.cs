@@ -60,7 +60,7 @@ namespace VisualManagerEditor.Tests
 
         private static string TempFile()
         {
-            return Path.Combine(Path.GetTempPath(), "um2-" + Guid.NewGuid().ToString("N") + ".csv");
+            return Path.Combine(Path.GetTempPath(), "usermgmt-" + Guid.NewGuid().ToString("N") + ".csv");
         }
 
         private static string DeviceFile(TestHost t)
@@ -74,7 +74,10 @@ namespace VisualManagerEditor.Tests
             using (var t = new TestHost())
             {
                 var page = OpenPageWithDefaultUserManagement(t, out _);
-                Assert.Equal(2, ExportFileVersionsMenu().Count);
+                var versions = new System.Collections.Generic.List<string>();
+                foreach (MenuItem item in ExportFileVersions.GetContextMenu(versions.Add).MenuItems)
+                    item.PerformClick();
+                Assert.Equal(new[] { "V1.0.0.1", "V1.0.0.2" }, versions);
 
                 string stPath = TempFile();
                 Assert.True(FileCommandHelper.ExportUserMgmt(stPath, page.GetUserMgmt(false), "V1.0.0.2"));
@@ -93,11 +96,6 @@ namespace VisualManagerEditor.Tests
                 Assert.EndsWith(";FALSE;a#59\tb#35\tc", lines.Single(l => l.StartsWith("Service;")));
                 File.Delete(stPath);
             }
-        }
-
-        private static Menu.MenuItemCollection ExportFileVersionsMenu()
-        {
-            return ExportFileVersions.GetContextMenu(v => { }).MenuItems;
         }
 
         [Fact]
