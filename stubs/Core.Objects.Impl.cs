@@ -216,11 +216,16 @@ namespace PELTELOR.ElreVia.Core.Objects
                 throw new InvalidOperationException("The object " + metaObject.ObjectGuid + " is not a modifiable copy");
             ProjectData project = GetProject(metaObject.ProjectHandle);
             StoredObject so = GetStored(metaObject.ProjectHandle, metaObject.ObjectGuid);
-            if (project.ModifiedCopies.TryGetValue(metaObject.ObjectGuid, out MetaObject outstanding) && outstanding == metaObject)
-                project.ModifiedCopies.Remove(metaObject.ObjectGuid);
-            ((MetaObject)metaObject).EndModification();
             if (!bCommit)
+            {
+                // Without commit the copy is given back unchanged and its modification ends.
+                if (project.ModifiedCopies.TryGetValue(metaObject.ObjectGuid, out MetaObject outstanding) && outstanding == metaObject)
+                    project.ModifiedCopies.Remove(metaObject.ObjectGuid);
+                ((MetaObject)metaObject).EndModification();
                 return;
+            }
+            // A committed copy stays the modifiable copy, so later changes to it are stored by the
+            // next SetObject.
             so.Object = ObjectCopier.Copy(metaObject.Object);
             ObjectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid, editor));
         }

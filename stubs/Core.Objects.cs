@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
 
-        /// <summary>Stores a modifiable copy back (when <paramref name="bCommit"/>) and ends its modification.</summary>
+        /// <summary>Stores a modifiable copy back (when <paramref name="bCommit"/>; the copy stays modifiable), or gives it back unchanged and ends its modification.</summary>
         void SetObject(IMetaObject metaObject, bool bCommit, object editor = null);
     }
 

@@ -46,9 +46,9 @@ namespace VisualManagerEditor.Tests
             Application.DoEvents();
         }
 
-        private static IVisuUserManagement Stored(TestHost t)
+        private static IVisuUserManagement Stored(TestHost t, Guid manager = default(Guid))
         {
-            return t.Read<IVisualManagerObject5>(t.Sample.VisualManager).VisuUserMgmt;
+            return t.Read<IVisualManagerObject5>(manager == Guid.Empty ? t.Sample.VisualManager : manager).VisuUserMgmt;
         }
 
         private static TreeTableViewNode Row(Control page, string stTable, int nRow)
@@ -117,6 +117,14 @@ namespace VisualManagerEditor.Tests
                 Assert.False(TestHost.Find<Button>(page, "_btCreateEmptyUserMgmt").Visible);
                 ((IEditor)view).Save(true);
                 Assert.Equal(new[] { "None" }, Stored(t).GetGroups().Select(g => g.Name));
+
+                t.Host.MessageService.PromptAnswers.Enqueue(PromptResult.Yes);
+                Click(page, "_btDelete");
+                ((IEditor)view).Save(true);
+                Click(page, "_btCreateEmptyUserMgmt");
+                Command(view, Guids.EditUndo);
+                ((IEditor)view).Save(true);
+                Assert.Null(Stored(t));
             }
         }
 
@@ -130,7 +138,7 @@ namespace VisualManagerEditor.Tests
                 Assert.False(TestHost.Find<Button>(page, "_btCreateDefaultUserMgmt").Visible);
                 Click(page, "_btCreateDefaultUserMgmtRts");
 
-                IVisuUserManagement um = t.Read<IVisualManagerObject5>(t.Sample.RtsVisualManager).VisuUserMgmt;
+                IVisuUserManagement um = Stored(t, t.Sample.RtsVisualManager);
                 Assert.True(((IVisuUserManagement4)um).RtsBased);
                 Assert.Equal(new[] { "Administrator", "Service", "Operator", "None" }, um.GetGroups().Select(g => g.Name));
                 Assert.Equal(0, um.GetNumberofUsers());
@@ -140,7 +148,7 @@ namespace VisualManagerEditor.Tests
 
                 Edit(page, "_ttvGroups", 1, VisuGroupNode.COLIDX_MAPPING_RTS, "Maintainers");
                 ((IEditor)view).Save(true);
-                Assert.Equal("Maintainers", ((IVisuGroup2)t.Read<IVisualManagerObject5>(t.Sample.RtsVisualManager).VisuUserMgmt.GetGroups()["Service"]).MappedGroupName);
+                Assert.Equal("Maintainers", ((IVisuGroup2)Stored(t, t.Sample.RtsVisualManager).GetGroups()["Service"]).MappedGroupName);
             }
         }
 
