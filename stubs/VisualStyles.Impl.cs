@@ -99,12 +99,12 @@ namespace PELTELOR.ElreVia.VisualStyles
     {
         private readonly List<IVisualizationStyle> _styles = new List<IVisualizationStyle>();
 
-        /// <summary>A repository with the styles "Elrevia White" (3.5.8.0, 3.5.9.0) and "Elrevia Flat" (3.5.9.0).</summary>
+        /// <summary>A repository with the styles "Basic White" (3.5.8.0, 3.5.9.0) and "Basic Flat" (3.5.9.0).</summary>
         public VisualizationStylesRepository()
         {
-            AddStyle(CreateStyle("Elrevia White", new Version(3, 5, 8, 0), "Arial", Color.White, Color.Black));
-            AddStyle(CreateStyle("Elrevia White", new Version(3, 5, 9, 0), "Segoe UI", Color.White, Color.Black));
-            AddStyle(CreateStyle("Elrevia Flat", new Version(3, 5, 9, 0), "Tahoma", Color.FromArgb(0xEE, 0xEE, 0xEE), Color.FromArgb(0x33, 0x33, 0x33)));
+            AddStyle(CreateStyle("Basic White", new Version(3, 5, 8, 0), "Arial", Color.White, Color.Black));
+            AddStyle(CreateStyle("Basic White", new Version(3, 5, 9, 0), "Segoe UI", Color.White, Color.Black));
+            AddStyle(CreateStyle("Basic Flat", new Version(3, 5, 9, 0), "Tahoma", Color.FromArgb(0xEE, 0xEE, 0xEE), Color.FromArgb(0x33, 0x33, 0x33)));
         }
 
         public IEnumerable<IVisualizationStyle> Styles

@@ -140,7 +140,7 @@ namespace VisualManagerEditor.Tests
                 var page = Page<VisualManagerViewEditor>(view);
                 TestHost.Find<CheckBox>(page, "_cbUseCurrentVisuGlobally").Checked = true;
                 var style = TestHost.Find<ComboBox>(page, "_cbStyle");
-                style.SelectedItem = style.Items.Cast<object>().Single(i => i.ToString() == "Elrevia Flat");
+                style.SelectedItem = style.Items.Cast<object>().Single(i => i.ToString() == "Basic Flat");
                 TestHost.Find<TextBox>(page, "_tbLanguage").Text = "de";
                 TestHost.Find<CheckBox>(page, "_cbUseInputWithLimits").Checked = true;
                 TestHost.Find<CheckBox>(page, "_cbTouchHandling").Checked = true;
@@ -151,13 +151,13 @@ namespace VisualManagerEditor.Tests
 
                 var settings = Settings(t);
                 Assert.True(settings.UseCurrentVisuGlobally);
-                Assert.Equal("Elrevia Flat", settings.VisualizationStyle);
+                Assert.Equal("Basic Flat", settings.VisualizationStyle);
                 Assert.Equal("de", settings.Language);
                 Assert.True(settings.UseInputWithLimits && settings.TouchHandlingActive && settings.SemiTransparentDrawingActive && settings.ExtendedSettings);
                 Assert.Equal("PLC_PRG.bLamp := TRUE;", t.Read<IVisualManagerObject9>(t.Sample.VisualManager).VisuInitializationCode);
 
                 page = Page<VisualManagerViewEditor>(Reopen(t, view));
-                Assert.Equal("Elrevia Flat", TestHost.Find<ComboBox>(page, "_cbStyle").Text);
+                Assert.Equal("Basic Flat", TestHost.Find<ComboBox>(page, "_cbStyle").Text);
                 Assert.Equal("de", TestHost.Find<TextBox>(page, "_tbLanguage").Text);
                 Assert.True(TestHost.Find<CheckBox>(page, "_cbSemiTransparency").Checked);
                 Assert.Equal("PLC_PRG.bLamp := TRUE;", TestHost.Find<SingleLineIECTextEditorControl>(page, "_iecInitializationCode").Text);
@@ -211,15 +211,15 @@ namespace VisualManagerEditor.Tests
                 ((IEditor)view).Save(true);
                 Assert.Null(Settings(t).VisualizationStyle);
 
-                style.SelectedItem = style.Items.Cast<object>().Single(i => i.ToString() == "Elrevia White");
+                style.SelectedItem = style.Items.Cast<object>().Single(i => i.ToString() == "Basic White");
                 var allVersions = TestHost.Find<CheckBox>(page, "_cbDisplayAllStyleVersions");
                 try
                 {
                     allVersions.Checked = true;
-                    Assert.Equal("Elrevia White", style.Text);
-                    style.SelectedItem = style.Items.Cast<object>().Single(i => i.ToString() == "Elrevia White (3.5.8.0)");
+                    Assert.Equal("Basic White", style.Text);
+                    style.SelectedItem = style.Items.Cast<object>().Single(i => i.ToString() == "Basic White (3.5.8.0)");
                     ((IEditor)view).Save(true);
-                    Assert.Equal("Elrevia White, 3.5.8.0", Settings(t).VisualizationStyle);
+                    Assert.Equal("Basic White, 3.5.8.0", Settings(t).VisualizationStyle);
                 }
                 finally
                 {
