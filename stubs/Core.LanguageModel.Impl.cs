@@ -12,8 +12,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         private readonly List<PreCompileContext> _contexts = new List<PreCompileContext>();
 
-        public IList<PreCompileContext> Contexts => _contexts;
-
         /// <summary>The calls of PutLanguageModel: provider and merge flag, in order.</summary>
         public List<Tuple<ILanguageModelProvider, bool>> PutCalls { get; } = new List<Tuple<ILanguageModelProvider, bool>>();
 
@@ -335,12 +333,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public Variable WithAttribute(string stName, string stValue = "")
         {
             _attributes[stName] = stValue;
-            return this;
-        }
-
-        public Variable WithComment(string stComment)
-        {
-            Comment = stComment;
             return this;
         }
 

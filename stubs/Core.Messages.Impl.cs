@@ -106,10 +106,5 @@ namespace PELTELOR.ElreVia.Core.Messages
         {
             return _messages.TryGetValue(category, out List<IMessage> list) ? list.AsReadOnly() : (IList<IMessage>)new IMessage[0];
         }
-
-        public void ClearMessages(IMessageCategory category)
-        {
-            _messages.Remove(category);
-        }
     }
 }

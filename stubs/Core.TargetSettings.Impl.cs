@@ -152,37 +152,26 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
     /// <summary>The registered settings: any path, with the default the start declared for it (else null, 0, false).</summary>
     public class TargetSettingsProvider : ITargetSettingsProvider
     {
-        private readonly Dictionary<string, object> _defaults = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-
-        public void Declare(string stPath, object defaultValue)
-        {
-            _defaults[stPath] = defaultValue;
-        }
-
         public IRegisteredTargetSetting GetSetting(string stPath)
         {
-            _defaults.TryGetValue(stPath, out object defaultValue);
-            return new RegisteredTargetSetting(stPath, defaultValue);
+            return new RegisteredTargetSetting(stPath);
         }
     }
 
     public class RegisteredTargetSetting : IRegisteredTargetSetting
     {
-        public RegisteredTargetSetting(string stPath, object defaultValue)
+        public RegisteredTargetSetting(string stPath)
         {
             Path = stPath;
-            Default = defaultValue;
         }
 
         public string Path { get; }
 
-        public object Default { get; }
-
-        /// <summary>The device's value for the setting, else the default.</summary>
+        /// <summary>The device's value for the setting; null when the device has none.</summary>
         public object GetValue(ITargetSettings targetSettings)
         {
             ITargetSetting setting = targetSettings == null ? null : TargetSettings.Find(targetSettings, Path);
-            return setting != null && setting.DefaultValue != null ? setting.DefaultValue : Default;
+            return setting?.DefaultValue;
         }
 
         public string GetStringValue(ITargetSettings targetSettings)

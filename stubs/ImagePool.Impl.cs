@@ -13,12 +13,11 @@ namespace PELTELOR.ElreVia.ImagePool
 {
     public class ImagePoolItem : IImagePoolItem
     {
-        public ImagePoolItem(string stId, string stFileName, Image image, AutoUpdateMode autoUpdate)
+        public ImagePoolItem(string stId, string stFileName, Image image)
         {
             ID = stId;
             FileName = stFileName ?? string.Empty;
             Image = image;
-            AutoUpdate = autoUpdate;
         }
 
         public string ID { get; }
@@ -26,8 +25,6 @@ namespace PELTELOR.ElreVia.ImagePool
         public string FileName { get; }
 
         public Image Image { get; }
-
-        public AutoUpdateMode AutoUpdate { get; }
     }
 
     /// <summary>An image pool: items with an id, the file they came from and the image.</summary>
@@ -64,12 +61,12 @@ namespace PELTELOR.ElreVia.ImagePool
             if (!bLinkToFile && !bEmbedImage)
                 throw new ArgumentException("An item must embed its image or link to its file");
             Image image = bEmbedImage ? LoadImage(stFileName) : null;
-            return AddItem(new ImagePoolItem(stId, stFileName, image, autoUpdate));
+            return AddItem(new ImagePoolItem(stId, stFileName, image));
         }
 
         public IImagePoolItem AddItem(string stId, Image image)
         {
-            return AddItem(new ImagePoolItem(stId, null, image ?? throw new ArgumentNullException(nameof(image)), AutoUpdateMode.NoAutoUpdate));
+            return AddItem(new ImagePoolItem(stId, null, image ?? throw new ArgumentNullException(nameof(image))));
         }
 
         private IImagePoolItem AddItem(ImagePoolItem item)

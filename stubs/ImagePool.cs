@@ -21,8 +21,6 @@ namespace PELTELOR.ElreVia.ImagePool
 
         /// <summary>The image; null when the item only links to a file that could not be loaded.</summary>
         Image Image { get; }
-
-        AutoUpdateMode AutoUpdate { get; }
     }
 
     public interface IImagePoolObject : IObject

@@ -237,9 +237,6 @@ namespace PELTELOR.ElreVia.InputAssistant
             set => _filter.Text = value;
         }
 
-        /// <summary>The texts of the entries shown for the chosen category.</summary>
-        public string[] EntryTexts => _items.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
-
         /// <summary>The text of the selected entry, or null.</summary>
         public string SelectedText => _items.SelectedItems.Count == 0 ? null : _items.SelectedItems[0].Text;
 

@@ -120,8 +120,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
             return true;
         }
 
-        public bool IsAccepted(DiffGenericNodePair pair) => _accepted.Contains(pair);
-
         /// <summary>With commit the provider stores the accepted changes in the left object; without, they are dropped.</summary>
         public void Finish(bool commit)
         {

@@ -214,19 +214,8 @@ namespace PELTELOR.ElreVia.VisualObject
         public string PlcChildOf { get; set; } = string.Empty;
     }
 
-    /// <summary>The HMI controller; the host adds the device types an HMI can run on.</summary>
+    /// <summary>The HMI controller.</summary>
     public class HMIController : IHMIController2
     {
-        private readonly List<IDeviceIdentification> _deviceTypes = new List<IDeviceIdentification>();
-
-        public IEnumerable<IDeviceIdentification> HMIDeviceTypes
-        {
-            get { return _deviceTypes; }
-        }
-
-        public void AddHMIDeviceType(IDeviceIdentification deviceIdentification)
-        {
-            _deviceTypes.Add(deviceIdentification ?? throw new ArgumentNullException(nameof(deviceIdentification)));
-        }
     }
 }

@@ -287,9 +287,8 @@ namespace PELTELOR.ElreVia.VisualObject
         string PlcChildOf { get; set; }
     }
 
-    /// <summary>The HMI controller: knows the device types an HMI can run on.</summary>
+    /// <summary>The HMI controller; the plug-in asks for it but calls no member of it.</summary>
     public interface IHMIController2
     {
-        IEnumerable<IDeviceIdentification> HMIDeviceTypes { get; }
     }
 }

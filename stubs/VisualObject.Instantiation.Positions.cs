@@ -112,20 +112,9 @@ namespace PELTELOR.ElreVia.VisualObject
             get { return GetFlag(FlagElement); }
         }
 
-        public bool IsElementNamePosition
-        {
-            get { return GetFlag(FlagElementName); }
-        }
-
         public short ElementNumber
         {
             get { return (short)(_value & 0xFFFF); }
-        }
-
-        /// <summary>The type node id within the element (-1 if the position has none).</summary>
-        public short TypeNodeId
-        {
-            get { return GetFlag(FlagTypeNode) ? (short)(_value >> 16) : (short)-1; }
         }
 
         public void SetElementNumber(short nElementNumber)

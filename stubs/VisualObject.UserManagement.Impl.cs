@@ -69,11 +69,6 @@ namespace PELTELOR.ElreVia.VisualObject
             _nextUserId = id;
         }
 
-        public int GetActualGroupId()
-        {
-            return _nextGroupId;
-        }
-
         public void SetActualGroupId(int id)
         {
             _nextGroupId = id;

@@ -121,7 +121,7 @@ namespace ExampleHost
             sub.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Admin", 1, VisuAccessRightType.Full));
             sub.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Operators", 3, VisuAccessRightType.Normal));
             sub.UserMgmtAccesRights.Add(new VisuAccessRightInfo("Maintenance", 7, VisuAccessRightType.Invisible));
-            var subVisualization = new VisualizationObject().AddElement(sub);
+            var subVisualization = new VisualizationObject().AddElement(sub).AddInterfaceVariable("nSetpoint", "INT", false);
             var hotkey = new HotkeyInput(1, new Hotkey(Keys.F2));
             hotkey.AccessRights.Add(new VisuAccessRightHotkeyInfo { GroupName = "Admin", GroupId = 1, IsOperable = true });
             hotkey.AccessRights.Add(new VisuAccessRightHotkeyInfo { GroupName = "Maintenance", GroupId = 7, IsOperable = false });
@@ -189,6 +189,10 @@ namespace ExampleHost
                 AddVisualization(host, s_nLibraryHandle, Guid.Empty, new VisualizationObject(), "InputWithLimits", VisualUsageType.Dialog);
             }
             sample.LibraryHandle = s_nLibraryHandle;
+
+            // The element types of the visualization profile.
+            foreach (string stType in new[] { "Rectangle", "Frame", "Table", "Button", "Lamp" })
+                host.ElementRepository.Install(new PELTELOR.ElreVia.VisualElemRepository.VisualElementIdentification(stType, stType));
 
             host.ProfileManager.SetActiveProfile(new VisualizationProfile("Visualization 4.1", new Version(4, 1, 0, 0),
                 new VisualizationProfileLibrary("System", "VisuElemBase", new Version(4, 1, 0, 0))));
