@@ -19,12 +19,32 @@ namespace VisualManagerEditor.Tests
                 var errors = (ErrorProvider)view.Control.GetType().GetField("_errorProvider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view.Control);
                 Assert.NotEqual("", errors.GetError(rate));
                 rate.Text = "120";
+                rate.Text = "fast";
+                Assert.NotEqual("", errors.GetError(rate));
+                rate.Text = "120";
                 Assert.Equal("", errors.GetError(rate));
                 ((IEditor)view).Save(true);
 
                 var settings = t.Read<ITargetVisualizationObject>(t.Sample.TargetVisualization).ViewSettings;
                 Assert.Equal("Sub", settings.StartVisu);
                 Assert.Equal(120, settings.UpdateRate);
+            }
+        }
+
+        [Fact]
+        public void ClientSizeTakesNumbersAndIgnoresOtherText()
+        {
+            using (var t = new TestHost())
+            {
+                int height = t.Read<ITargetVisualizationObject>(t.Sample.TargetVisualization).ViewSettings.ClientSize.Height;
+                var view = t.Open(t.Sample.TargetVisualization);
+                TestHost.Find<TextBox>(view.Control, "_tbClientWidth").Text = "1024";
+                TestHost.Find<TextBox>(view.Control, "_tbClientHeight").Text = "wide";
+                ((IEditor)view).Save(true);
+
+                var size = t.Read<ITargetVisualizationObject>(t.Sample.TargetVisualization).ViewSettings.ClientSize;
+                Assert.Equal(1024, size.Width);
+                Assert.Equal(height, size.Height);
             }
         }
 
