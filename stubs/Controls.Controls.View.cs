@@ -652,7 +652,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         private void CreateColumns()
         {
-            List<TreeTableViewNode> sampleRows = _root.Nodes.Take(200).ToList();
+            var sampleRows = new List<TreeTableViewNode>();
+            var pending = new Queue<TreeTableViewNode>(_root.Nodes);
+            while (pending.Count > 0 && sampleRows.Count < 200)
+            {
+                TreeTableViewNode row = pending.Dequeue();
+                sampleRows.Add(row);
+                foreach (TreeTableViewNode child in row.Nodes)
+                {
+                    pending.Enqueue(child);
+                }
+            }
             using (var bitmap = new Bitmap(1, 1))
             using (Graphics g = Graphics.FromImage(bitmap))
             {

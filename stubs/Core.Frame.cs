@@ -252,7 +252,7 @@ namespace PELTELOR.ElreVia.Core
             if (page == null)
                 return;
             view.Editor.Save(true);
-            if (_tabs.TabCount == 1)
+            if (_tabs.TabCount == 1 || page.ContainsFocus || page.Contains(_split.ActiveControl))
                 _tree.Focus();
             _tabs.TabPages.Remove(page);
             view.Control.Dispose();
