@@ -137,17 +137,4 @@ namespace PELTELOR.ElreVia.Core.Device
 
         public string Name { get; }
     }
-
-    public class DeviceFamily : IDeviceFamily
-    {
-        public DeviceFamily(string id, string name)
-        {
-            Id = id;
-            Name = name;
-        }
-
-        public string Id { get; }
-
-        public string Name { get; }
-    }
 }

@@ -41,7 +41,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     public class DeviceRepository : IDeviceRepository
     {
         private readonly List<IDeviceDescription> _devices = new List<IDeviceDescription>();
-        private readonly Dictionary<string, IDeviceFamily> _families = new Dictionary<string, IDeviceFamily>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<int, IDeviceCategory> _categories = new Dictionary<int, IDeviceCategory>();
 
         public IList<IDeviceDescription> Devices => _devices.AsReadOnly();
@@ -51,11 +50,6 @@ namespace PELTELOR.ElreVia.DeviceObject
         {
             _devices.RemoveAll(d => Core.Device.DeviceIdentification.AreEqual(d.DeviceIdentification, description.DeviceIdentification));
             _devices.Add(description);
-        }
-
-        public void AddFamily(string stFamilyId, string stName)
-        {
-            _families[stFamilyId] = new DeviceFamily(stFamilyId, stName);
         }
 
         public void AddCategory(int nCategoryId, string stName)
@@ -68,9 +62,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             return _devices.FirstOrDefault(d => Core.Device.DeviceIdentification.AreEqual(d.DeviceIdentification, deviceIdentification));
         }
 
+        /// <summary>The stand-in installs no device families.</summary>
         public IDeviceFamily GetDeviceFamily(string stFamilyId)
         {
-            return stFamilyId != null && _families.TryGetValue(stFamilyId, out IDeviceFamily family) ? family : null;
+            return null;
         }
 
         public IDeviceCategory GetDeviceCategory(int nCategoryId)
