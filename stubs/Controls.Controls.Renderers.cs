@@ -90,6 +90,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         protected virtual string ConvertToString(object value)
         {
+            return DefaultString(value);
+        }
+
+        /// <summary>The text of a cell value, shared with the text box editors.</summary>
+        internal static string DefaultString(object value)
+        {
             switch (value)
             {
                 case null:
@@ -364,17 +370,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         protected virtual string ConvertToString(object value)
         {
-            switch (value)
-            {
-                case null:
-                    return string.Empty;
-                case string stValue:
-                    return stValue;
-                case IconLabelTreeTableViewCellData cellData:
-                    return cellData.Label;
-            }
-            TypeConverter converter = TypeDescriptor.GetConverter(value);
-            return converter != null && converter.CanConvertTo(typeof(string)) ? converter.ConvertToString(value) : value.ToString();
+            return LabelTreeTableViewRenderer.DefaultString(value);
         }
     }
 
