@@ -116,6 +116,8 @@ namespace VisualManagerEditor.Tests
                     Assert.True(ttv.Nodes[0].Expanded);
                     var main = ttv.Nodes[1];
                     Assert.Equal(new object[] { "4", "5" }, new[] { main.View.GetModelNode(main).GetValue(3), main.View.GetModelNode(main).GetValue(4) });
+                    Run(Command<VariableListViewCommand>(t));
+                    Assert.Equal(new[] { "Main", "Sub", "Unused" }, ttv.Nodes.Select(n => Info(n).VisualizationPath).OrderBy(p => p));
 
                     TestHost.Find<TextBoxCue>(view, "_filter").Text = "rTemp";
                     Assert.True(view.FlattenView);

@@ -91,6 +91,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             // as well as the tree.
             _allVisuVarNodes.Clear();
             _treeNodes.Clear();
+            UnderlyingModel.ClearRootNodes();
             foreach (IVisualizationVariableInfo varInfo in lsVarsInfo)
             {
                 if (VariableListViewUtilities.IsHiddenNode(varInfo)) continue;
