@@ -166,6 +166,9 @@ namespace VisualManagerEditor.Tests
                 TestHost.Find<ComboBox>(input, "_timeUnit").SelectedIndex = 1;
                 TreeTableView groups = TestHost.Find<TreeTableView>(page, "_ttvGroups");
                 Edit(page, "_ttvGroups", 4, VisuGroupNode.COLIDX_LOGOFFTIME, groups.Model.GetColumnEditor(VisuGroupNode.COLIDX_LOGOFFTIME).AcceptEdit(groups.Nodes[4], input));
+                TestHost.Find<TextBox>(input, "_timeValue").Text = "500";
+                TestHost.Find<ComboBox>(input, "_timeUnit").SelectedIndex = 2;
+                Edit(page, "_ttvGroups", 2, VisuGroupNode.COLIDX_LOGOFFTIME, groups.Model.GetColumnEditor(VisuGroupNode.COLIDX_LOGOFFTIME).AcceptEdit(groups.Nodes[2], input));
                 Edit(page, "_ttvGroups", 4, VisuGroupNode.COLIDX_RIGHTCHANGEUSER, true);
                 Edit(page, "_ttvGroups", 4, VisuGroupNode.COLIDX_DESCRIPTION, "visitors");
                 Edit(page, "_ttvGroups", 1, VisuGroupNode.COLIDX_NAME, Name("Maintenance"));
@@ -183,6 +186,8 @@ namespace VisualManagerEditor.Tests
                 Assert.True(guests.AutoLogOff);
                 Assert.Equal(30, guests.LogOffTimeValue);
                 Assert.Equal(TimeUnit.Seconds, guests.LogOffTimeUnit);
+                Assert.Equal(500, um.GetGroups()["Operator"].LogOffTimeValue);
+                Assert.Equal(TimeUnit.Milliseconds, um.GetGroups()["Operator"].LogOffTimeUnit);
                 Assert.True(guests.RightToChangeUser);
                 Assert.Equal("visitors", guests.Description);
                 Assert.Equal("Maintenance", um.GetUser()["Service"].Group);

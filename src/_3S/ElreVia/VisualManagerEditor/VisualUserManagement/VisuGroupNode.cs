@@ -371,6 +371,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
 					timeUnit = TimeUnit.minutes;
 				} else if (value_array[1] == TimeUnit.hours.ToString()) {
 					timeUnit = TimeUnit.hours;
+				} else if (value_array[1] == TimeUnit.Milliseconds.ToString()) {
+					timeUnit = TimeUnit.Milliseconds;
 				}
 			}
 			IVisuGroup2 groupToChange = CreateGroup(userMgmtObject, _group);
