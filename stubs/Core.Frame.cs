@@ -324,7 +324,7 @@ namespace PELTELOR.ElreVia.Core
 
         private void AddStandardCommand(ToolStripMenuItem menu, string stText, Guid commandGuid, Keys shortcut)
         {
-            ToolStripMenuItem item = new ToolStripMenuItem(stText, null, (s, e) => ExecuteStandardCommand(commandGuid)) { ShortcutKeys = shortcut };
+            ToolStripMenuItem item = new ToolStripMenuItem(stText, null, (s, e) => RunShowingError(stText.Replace("&", ""), () => ExecuteStandardCommand(commandGuid))) { ShortcutKeys = shortcut };
             menu.DropDownItems.Add(item);
             menu.DropDownOpening += (s, e) => item.Enabled = FocusedTextBox(commandGuid) != null || (ActiveView?.CanExecuteStandardCommand(commandGuid) ?? false);
             menu.DropDownClosed += (s, e) => item.Enabled = true;
@@ -363,15 +363,24 @@ namespace PELTELOR.ElreVia.Core
 
         private void RunCommand(IStandardCommand command)
         {
-            try
+            RunShowingError(command.Name, () =>
             {
                 string[] arguments = command.CreateBatchArguments();
                 if (arguments != null)
                     command.ExecuteBatch(arguments);
+            });
+        }
+
+        /// <summary>Runs a command; an exception from it is shown to the user, and the program goes on.</summary>
+        private void RunShowingError(string stTitle, Action run)
+        {
+            try
+            {
+                run();
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, ex.Message, command.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, ex.Message, stTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
