@@ -1,5 +1,6 @@
 // Host stand-in: the host's visualization editor, plain: a read-only list of a visualization's elements with
 // their expressions and description values; Select(position) selects the element that the position names.
+// Its context menu opens the input assistant with the plug-in's categories for the visualization's expressions.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -7,6 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 using HostComponents = PELTELOR.ElreVia.Core.ComponentModel.ComponentModel;
@@ -41,6 +43,7 @@ namespace PELTELOR.ElreVia.VisualEditor
     public class VisualEditorView : UserControl, ICompoundVisualEditor, IVisualEditor
     {
         private readonly ListView _elements = new ListView { Name = "_elements", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false, MultiSelect = false };
+        private readonly Label _chosen = new Label { Name = "_chosen", Dock = DockStyle.Bottom };
         private readonly IObjectManager _objectManager = HostComponents.Singleton.Create<IObjectManager>();
 
         public VisualEditorView()
@@ -49,7 +52,10 @@ namespace PELTELOR.ElreVia.VisualEditor
             _elements.Columns.Add("Element", 160);
             _elements.Columns.Add("Type", 100);
             _elements.Columns.Add("Expressions and values", 700);
+            _elements.ContextMenuStrip = new ContextMenuStrip();
+            _elements.ContextMenuStrip.Items.Add("Input assistant...", null, (s, e) => ShowInputAssistant());
             Controls.Add(_elements);
+            Controls.Add(_chosen);
             _objectManager.ObjectModified += OnObjectModified;
         }
 
@@ -92,6 +98,15 @@ namespace PELTELOR.ElreVia.VisualEditor
         {
             ProjectHandle = nProjectHandle;
             ObjectGuid = objectGuid;
+        }
+
+        /// <summary>Opens the input assistant with the plug-in's categories for this visualization and shows the chosen text.</summary>
+        private void ShowInputAssistant()
+        {
+            IInputAssistantCategory[] categories = HostComponents.Singleton.Create<ICommonInputAssistantCategories>().GetExpressionCategoriesWithContext(ProjectHandle, ObjectGuid);
+            string stChosen = HostComponents.Singleton.Create<IInputAssistantService>().Invoke(categories, null, null, null, null, null, ProjectHandle, ObjectGuid, this);
+            if (stChosen != null)
+                _chosen.Text = stChosen;
         }
 
         public void Reload()
