@@ -18,14 +18,14 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 	{
 		#region Members
 
-		private static IEditor _parentEditor;
-		private static IMetaObject _moVisuManager;
-		private static IMetaObjectStub[] _visus;
+		private IEditor _parentEditor;
+		private IMetaObject _moVisuManager;
+		private IMetaObjectStub[] _visus;
 
-		private static FontsEditorPage _control;
+		private FontsEditorPage _control;
 		private string _stFontRangeValue = string.Empty;
 
-		private static CurrentFontsTableModel _Fontmodel;
+		private CurrentFontsTableModel _Fontmodel;
 		private bool _bDuringReload;
 		private bool _bEditTable;
 
@@ -396,8 +396,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 								string statictext;
 
 								// Each top-level node gives at most one result; with several
-								// children, the last child checked overwrites the results of the
-								// earlier ones.
+								// children, the last child that yields a result overwrites the
+								// results of the earlier ones.
 								CheckNodeAndChildnodes(topLayerNode, bCheckFonts, bCheckTexts,
 									out styleFontName, out staticFontName, out statictext);
 
@@ -466,7 +466,17 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 					{
 						ITypeNode child = node.GetChild(i);
 
-						CheckNodeAndChildnodes(child, bCheckFonts, bCheckTexts, out stStyleFontName, out stStaticFontName, out stStaticText);
+						string childStyleFont;
+						string childStaticFont;
+						string childText;
+						CheckNodeAndChildnodes(child, bCheckFonts, bCheckTexts, out childStyleFont, out childStaticFont, out childText);
+
+						if (childStyleFont != null || childStaticFont != null || childText != null)
+						{
+							stStyleFontName = childStyleFont;
+							stStaticFontName = childStaticFont;
+							stStaticText = childText;
+						}
 					}
 				}
 			}
