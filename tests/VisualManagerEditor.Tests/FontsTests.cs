@@ -108,6 +108,7 @@ namespace VisualManagerEditor.Tests
                 ttv.GetModelNode(ttv.Nodes[3]).SetValue(1, "serif");
                 ttv.GetModelNode(ttv.Nodes[0]).SetValue(1, "2");
                 ttv.GetModelNode(ttv.Nodes[1]).SetValue(2, "monospace");
+                ttv.GetModelNode(ttv.Nodes[4]).SetValue(2, "serif");
                 ttv.Focus();
                 var commands = t.Host.Engine.CommandManager;
                 FocusCell(page, 1, 1);
@@ -126,7 +127,7 @@ namespace VisualManagerEditor.Tests
 
                 view.ExecuteStandardCommand(CommandGuids.EditUndo);
                 ((IEditor)view).Save(true);
-                Assert.Equal(new[] { "monospace", "" }, new[] { Language(t, "de").GetFont(1), Language(t, "de").GetFont(3) });
+                Assert.Equal(new[] { "monospace", "", "serif" }, new[] { Language(t, "de").GetFont(1), Language(t, "de").GetFont(3), Language(t, "de").GetFont(4) });
                 Assert.Equal(1f, Language(t, "de").SizeFactor);
             }
         }

@@ -12,11 +12,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
     /// </summary>
     public class EditSettingUndoAction : SingleFontSettingUndoAction
     {
-        #region Fields (4)
+        #region Fields (5)
 
         private float SizeFactorOld;
         private string Font1_Old;
         private List<string> ListOldOfAdditionalFonts;
+        private int iLastRowChanged;
         private readonly IAdditionalFontsForLanguage _newSetting;
 
         #endregion Fields
@@ -58,6 +59,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
             int iRow = 2;
             foreach (string stOldValue in ListOldOfAdditionalFonts)
             {
+                if (iRow > iLastRowChanged)
+                {
+                    break;
+                }
                 language.SetFont(iRow, stOldValue);
                 iRow++;
             }
@@ -106,6 +111,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
                 language.SetFont(iLizstStart, stOtherFont);
                 iLizstStart++;
             }
+            iLastRowChanged = iLizstStart - 1;
 
             Editor.RefreshLanguageSettingsWithAllFonts(language);
             return null;
