@@ -29,19 +29,19 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
     {
         // -- attributes ---------------------------------------------------------
         //! reference to visio manager editor
-        private static IEditor _parentEditor;
+        private IEditor _parentEditor;
 
         //! reference to visu manager object that is edited in this editor
-        private static IMetaObject _moVisuManager;
+        private IMetaObject _moVisuManager;
 
         //! all visualizations and subvisus that belong to current visu manager
-        private static IMetaObjectStub[] _visus;
+        private IMetaObjectStub[] _visus;
 
         //! reference to control
-        private static FontsEditorPage _control;
+        private FontsEditorPage _control;
 
         //! reference to current fonts table data model
-        private static CurrentFontsTableModel _Fontmodel;
+        private CurrentFontsTableModel _Fontmodel;
 
         //! _bDuringReload
         private bool _bDuringReload;
@@ -65,8 +65,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
         // -- methods ------------------------------------------------------------
         internal bool ReloadFontDownload(IMetaObject metaObject, IEditor parentEditor, FontsEditorPage control, bool bRefreshFontDownloadData)
         {
-            // These fields are static, so every FontDownloadEditor instance shares the editor,
-            // object and control set by the most recent reload.
+            // These fields hold the editor, object and control set by the most recent reload of
+            // this instance.
             _parentEditor = parentEditor;
             _moVisuManager = metaObject;
             _control = control;
@@ -591,9 +591,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
         }
 
         /// <summary>
-        /// Depth-first search until a node reports that its check is done. Each child call
-        /// overwrites the out values, so the values from the last child visited are the ones
-        /// returned.
+        /// Depth-first search until a node reports that its check is done. The search over the
+        /// children stops at the first child that yields a value, and its values are returned.
         /// </summary>
         private void CheckNodeAndChildnodes(ITypeNode node, bool bCheckFonts, bool bCheckTexts,
                                             out string stStyleFontName, out string stStaticFontName, out string stStaticText)
@@ -614,6 +613,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 
                         this.CheckNodeAndChildnodes(childNode, bCheckFonts, bCheckTexts,
                                                     out stStyleFontName, out stStaticFontName, out stStaticText);
+                        if (stStyleFontName != null || stStaticFontName != null || stStaticText != null)
+                        {
+                            break;
+                        }
 
 
                     }
