@@ -366,9 +366,11 @@ internal abstract class InputAssistantUtilities
 					IVisualInterfaceVariable[] variables = ((IVisualInterfaceService)iVisualInterfaceService).GetVariables(GetVariablesRequest.ExternalOnly);
 					foreach (IVisualInterfaceVariable iVisualInterfaceVariable in variables)
 					{
-						if (stAccessPath.ToUpperInvariant().StartsWith(iVisualInterfaceVariable.Name.ToUpperInvariant()))
+						string upperPath = stAccessPath.ToUpperInvariant();
+						string upperName = iVisualInterfaceVariable.Name.ToUpperInvariant();
+						if (upperPath.StartsWith(upperName) && (upperPath.Length == upperName.Length || !(char.IsLetterOrDigit(upperPath[upperName.Length]) || upperPath[upperName.Length] == '_')))
 						{
-							stAccessPath = stAccessPath.ToUpperInvariant().Replace(iVisualInterfaceVariable.Name.ToUpperInvariant(), iVisualInterfaceVariable.Type.ToUpperInvariant());
+							stAccessPath = iVisualInterfaceVariable.Type.ToUpperInvariant() + upperPath.Substring(upperName.Length);
 						}
 					}
 				}
