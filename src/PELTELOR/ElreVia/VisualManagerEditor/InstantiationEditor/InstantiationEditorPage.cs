@@ -155,6 +155,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.InstantiationEditor
 			{
 				DoReload(); // fill on first activation
 			}
+			else
+			{
+				DetachFromModel();
+				_model.ClientUsageChanged += OnClientUsageChanged;
+				_model.DefaultBehaviourChanged += OnDefaultBehaviourChanged;
+			}
 
 			// The watcher is released in OnHandleDestroyed, so a recreated handle does not leave
 			// two subscriptions.
