@@ -119,13 +119,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.LanguageSpecificFonts
             if (IsSimpleValueModification(selection))
             {
                 _modifications.AcceptValueModification(selection);
-                // Only a pair of roots ends here; other simple value pairs fall through to the
-                // list checks, which fail for them and return false after the value change is
-                // already recorded.
-                if (selection.Left is DiffNodeRoot && selection.Right is DiffNodeRoot)
-                {
-                    return true;
-                }
+                // Every simple value pair ends here once its value change is recorded.
+                return true;
             }
 
             // Left only: the language is deleted from the list on the left side.
