@@ -1417,6 +1417,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				DetachFromObjectManager();
+				DetachFromFontDownloadEvents();
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
