@@ -14,10 +14,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.LanguageSpecificFonts
   {
     private static ControlsEx.ITreeTableViewRenderer _renderer = PELTELOR.ElreVia.Controls.Controls.LabelTreeTableViewRenderer.NormalString;
     /// <summary>
-    /// This field is static, so the font list passed to the most recent constructor is used by
-    /// every renderer.
+    /// Holds the font list passed to this renderer's constructor.
     /// </summary>
-    private static LList<string> _items = new LList<string>();
+    private LList<string> _items = new LList<string>();
     /// <summary>
     /// Holds the one column index that is drawn in red; -1 marks every column as normal.
     /// </summary>
@@ -222,7 +221,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.LanguageSpecificFonts
           if (_bDeletedLook)
           {
             // A deleted-language column draws its text in red in place of the normal fore color.
-            Brush2Use = new SolidBrush(Color.Red);
+            Brush2Use = Brushes.Red;
           }
           else
           {
