@@ -12,9 +12,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.LanguageSpecificFonts
     private static ITreeTableViewEditor _editor = TextBoxTreeTableViewEditor.TextBox;
 
     /// <summary>
-    /// This field is static, so each new instance replaces the font list seen by every editor.
+    /// Each instance keeps its own font list.
     /// </summary>
-    private static LList<string> _items = new LList<string>();
+    private LList<string> _items = new LList<string>();
 
     public GenericLanguagageSettingsEditor(LList<string> targetFonts)
     {
