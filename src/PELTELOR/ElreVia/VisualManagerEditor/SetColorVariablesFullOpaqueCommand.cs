@@ -282,6 +282,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                                     colorVariable.Value = newColValue;
                                                 }
                                             }
+                                            else
+                                            {
+                                                colorVariable.Value = newColValue;
+                                            }
 
                                             if (bUpdate)
                                             {
@@ -333,6 +337,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                                 colorVariable.Value = newColValue;
                                             }
                                         }
+                                        else
+                                        {
+                                            colorVariable.Value = newColValue;
+                                        }
 
                                         if (bUpdate)
                                         {
@@ -381,6 +389,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                                 {
                                                     colorVariable.Value = newColValue;
                                                 }
+                                            }
+                                            else
+                                            {
+                                                colorVariable.Value = newColValue;
                                             }
 
                                             if (bUpdate)
