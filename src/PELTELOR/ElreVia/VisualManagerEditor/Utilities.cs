@@ -471,6 +471,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 
                 if (p is IDiffGenericSnippetProvider)
                     p = ((IDiffGenericSnippetProvider)p).Parent;
+                else
+                    break;
             }
 
             return null;
