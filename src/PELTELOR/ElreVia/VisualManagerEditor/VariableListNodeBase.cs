@@ -173,8 +173,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             {
                 return;
             }
-            var matchIndex1 = _variableInfo.InstanceName.IndexOf(toFind, System.StringComparison.OrdinalIgnoreCase);
-            var matchIndex2 = _variableInfo.VariableName.IndexOf(toFind, System.StringComparison.OrdinalIgnoreCase);
+            var matchIndex1 = (_variableInfo.InstanceName ?? "").IndexOf(toFind, System.StringComparison.OrdinalIgnoreCase);
+            var matchIndex2 = (_variableInfo.VariableName ?? "").IndexOf(toFind, System.StringComparison.OrdinalIgnoreCase);
             var matchIndex3 = _variableInfo.VisualizationQualifiedPath.IndexOf(toFind, System.StringComparison.OrdinalIgnoreCase);
             if (matchIndex1 == 0 || matchIndex2 == 0 || matchIndex3 == 0)
             {
