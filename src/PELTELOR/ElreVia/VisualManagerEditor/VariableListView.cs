@@ -79,7 +79,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 countVariablesService.Initialize(VariableListViewUtilities.GetVisuManagerObject(projectHandle, vmGuid));
                 var usedVariablesInfo = countVariablesService.CountVisualizationVariables();
 
-                UpdateTreeTableViewModel(usedVariablesInfo);
+                if (usedVariablesInfo != null)
+                {
+                    UpdateTreeTableViewModel(usedVariablesInfo);
+                }
                 // When no info is returned, the total shows as 0.
                 UpdateTotalTags((ulong)(usedVariablesInfo != null ? (long)usedVariablesInfo.TotalTags : 0L));
                 
