@@ -122,6 +122,13 @@ namespace VisualManagerEditor.Tests
                 Assert.False(link.Visible);
                 var task = t.ObjectManager.GetAllObjects(t.ProjectHandle).Select(g => t.ObjectManager.GetObjectToRead(t.ProjectHandle, g).Object).OfType<ITaskObject>().Single();
                 Assert.Equal("50", task.Interval);
+
+                // 50000 us are the 50 ms proposed, so nothing is offered.
+                IMetaObject taskToModify = t.ObjectManager.GetObjectToModify(t.ProjectHandle, task.MetaObject.ObjectGuid);
+                ((ITaskObject)taskToModify.Object).Interval = "50000";
+                ((ITaskObject)taskToModify.Object).IntervalUnit = "us";
+                t.ObjectManager.SetObject(taskToModify, true);
+                Assert.False(link.Visible);
             }
         }
 

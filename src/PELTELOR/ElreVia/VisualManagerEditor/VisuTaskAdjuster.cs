@@ -183,7 +183,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 result = (uint)u;
 
                 if (string.Equals(task.IntervalUnit, "us", StringComparison.OrdinalIgnoreCase))
-                    return result * 1000;
+                    return result / 1000;
             }
             else
             {
