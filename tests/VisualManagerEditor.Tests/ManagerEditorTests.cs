@@ -88,6 +88,18 @@ namespace VisualManagerEditor.Tests
                 t.ObjectManager.SetObject(other, true);
                 ((IEditor)view).Reload();
                 Assert.Equal("fr", TestHost.Find<TextBox>(view.Control, "_tbLanguage").Text);
+
+                // On a light target that downloads fonts, a reload removes the user management page but
+                // keeps the fonts page, and Select finds the pages left.
+                other = t.ObjectManager.GetObjectToModify(t.ProjectHandle, t.Sample.VisualManager);
+                ((VisualManagerObject)other.Object).VisualizationTargetProperties.TargetVisuLight = true;
+                t.ObjectManager.SetObject(other, true);
+                ((IEditor)view).Reload();
+                var pages = tabs.TabPages.Cast<TabPage>().Select(p => p.Text).ToList();
+                Assert.DoesNotContain("User Management", pages);
+                Assert.Contains("Font Settings", pages);
+                view.Select(Position(p => p.IsInstantiationPosition = true), 0);
+                Assert.IsType<InstantiationEditorPage>(tabs.SelectedTab.Tag);
             }
         }
 

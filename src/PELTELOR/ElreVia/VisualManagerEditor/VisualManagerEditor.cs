@@ -48,9 +48,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
         /// <summary>
         /// set the respective index attribute to -1 if corresponding Tabpage should not be displayed
         /// </summary>
-        private readonly int _settingsTabIndex = INVALID_TAB_INDEX;
-        private readonly int _settingsAdvancedTabIndex = INVALID_TAB_INDEX;
-        private readonly int _settingsUserMgmtTabIndex = INVALID_TAB_INDEX;
+        private int _settingsTabIndex = INVALID_TAB_INDEX;
+        private int _settingsAdvancedTabIndex = INVALID_TAB_INDEX;
+        private int _settingsUserMgmtTabIndex = INVALID_TAB_INDEX;
         private int _dialogSettingsTabIndex = INVALID_TAB_INDEX;
         private int _hotkeysTabIndex = INVALID_TAB_INDEX;
         private int _visualizationsTabIndex = INVALID_TAB_INDEX;
@@ -300,6 +300,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 // A cached object being dropped here must not be a modifiable copy.
                 Debug.Assert(!_metaObject.IsToModify);
                 _metaObject = null;
+                GetObjectToRead();
             }
             else
             {
@@ -331,6 +332,26 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                     page.Reload();
                 }
             }         
+            UpdateTabIndices();
+        }
+
+        private void UpdateTabIndices()
+        {
+            _settingsTabIndex = _settingsAdvancedTabIndex = _settingsUserMgmtTabIndex = INVALID_TAB_INDEX;
+            _dialogSettingsTabIndex = _hotkeysTabIndex = _visualizationsTabIndex = _TextlistSettingsTabIndex = INVALID_TAB_INDEX;
+            for (int i = 0; i < _tabControl.TabPages.Count; i++)
+            {
+                object page = _tabControl.TabPages[i].Tag;
+                if (page == null)
+                    continue;
+                if (ReferenceEquals(page, _viewEditor)) _settingsTabIndex = i;
+                else if (ReferenceEquals(page, _viewEditorAdvanced)) _settingsAdvancedTabIndex = i;
+                else if (ReferenceEquals(page, _viewVisuUserManagement)) _settingsUserMgmtTabIndex = i;
+                else if (ReferenceEquals(page, _dialogsEditor)) _dialogSettingsTabIndex = i;
+                else if (ReferenceEquals(page, _keysEditor)) _hotkeysTabIndex = i;
+                else if (page is InstantiationEditorPage) _visualizationsTabIndex = i;
+                else if (page is FontsEditorPage) _TextlistSettingsTabIndex = i;
+            }
         }
 
         /// <summary>
