@@ -338,9 +338,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             {
                 List<IObject> images = APEnvironment.ObjectMgrUtilities.GetAllObjects(projHandle, typeof(IGlobalImagePoolObject));
 
-                // An existing pool is reused only when exactly one is found. Any other count falls
-                // through to adding a pool.
-                if (images != null && images.Count == 1) //use the first one
+                // An existing pool is reused when at least one is found. Only when none exists
+                // does it fall through to adding a pool.
+                if (images != null && images.Count >= 1) //use the first one
                 {
                     return images[0] as IGlobalImagePoolObject;
                 }
@@ -425,12 +425,14 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                         APEnvironment.ObjectMgr.SetObject(metaObj, true, this);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    APEnvironment.MessageService.Error(ex.Message, "VisualManagerEditor_ImageFromFile_Error");
+                    return;
                 }
             }
 
-            // If the pool update failed, stImageId is still empty, so the image ID box is cleared.
+            // If no item was added, stImageId is still empty, so the image ID box is cleared.
             _txtImageID.Text = stImageId;
             // Setting Text to its current value raises no TextChanged, so the handler is called
             // directly to store and check the ID in every case.
