@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
         static internal bool IsLE(string stVersion, string stVersionToCheckAgainst)
         {
             Version v = GetVersion(stVersion);
-            Version v1 = new Version(stVersionToCheckAgainst);
+            Version v1 = GetVersion(stVersionToCheckAgainst);
             return (v <= v1);
         }
 
