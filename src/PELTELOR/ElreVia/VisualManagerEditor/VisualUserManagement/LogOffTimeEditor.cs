@@ -23,7 +23,15 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                 LogOffTimeInput loti = control as LogOffTimeInput;
                 if (loti != null)
                 {                    
-                    return String.Format("{0} {1}", loti.Time(), loti.Unit());
+                    try
+                    {
+                        return String.Format("{0} {1}", loti.Time(), loti.Unit());
+                    }
+                    catch (FormatException)
+                    {
+                        // cancel edit
+                        return null;
+                    }
                 }
             }
             // cancel edit
