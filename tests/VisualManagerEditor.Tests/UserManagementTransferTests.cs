@@ -340,6 +340,12 @@ namespace VisualManagerEditor.Tests
                 Handler(dialog, "_buttonUpdate_Click");
                 Assert.Equal("1Admin:Full,3Operator:Normal|1Admin:True", Rights(t));
 
+                // A second hotkey, on which Admin may not operate, gets a Service entry of its own.
+                IMetaObject sub = t.ObjectManager.GetObjectToModify(t.ProjectHandle, t.Sample.SubVisualization);
+                var f3 = new HotkeyInput(2, new Hotkey(Keys.F3));
+                f3.AccessRights.Add(new VisuAccessRightHotkeyInfo { GroupName = "Admin", GroupId = 1, IsOperable = false });
+                ((IVisualObject4)sub.Object).Hotkeys.ConfiguredHotkeys.Add(f3);
+                t.ObjectManager.SetObject(sub, true);
                 TestHost.Find<RadioButton>(dialog, "_radioUpdateAddGroup").Checked = true;
                 TestHost.Find<RadioButton>(dialog, "_radioUpdAddLikeGroup").Checked = true;
                 TestHost.Find<ComboBox>(dialog, "_comboNewGroup").SelectedItem = "Service";
@@ -347,6 +353,7 @@ namespace VisualManagerEditor.Tests
                 t.Host.MessageService.PromptAnswers.Enqueue(PromptResult.OK);
                 Handler(dialog, "_buttonUpdate_Click");
                 Assert.Equal("1Admin:Full,2Service:Full,3Operator:Normal|1Admin:True,2Service:True", Rights(t));
+                Assert.False(t.Read<IVisualObject4>(t.Sample.SubVisualization).Hotkeys.ConfiguredHotkeys.Cast<IHotkeyInput2>().Last().AccessRights.Single(r => r.GroupName == "Service").IsOperable);
 
                 TestHost.Find<RadioButton>(dialog, "_radioUpdAddExplizit").Checked = true;
                 TestHost.Find<ComboBox>(dialog, "_comboNewGroup").SelectedItem = "Operator";

@@ -388,6 +388,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                 //------------Visu-Manager---------------------------------------
                 else if (typeof(IVisualManagerObject2).IsAssignableFrom(stub.ObjectType))
                 {
+                    // A visual manager is never a POU visualization.
+                    bApplication = false;
                     IMetaObject meta;
                     bool bSetFreeObject = false;
                     if (bGetAllNewGroups || bCheckElementsAndAddToMessageWindow)
@@ -520,7 +522,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                         // With the like-group option, the right was just copied from the
                         // template's entry. When the element has no entry for the template group,
                         // the new group gets Invisible.
-                        visuElem.UserMgmtAccesRights.Insert(insertIndex, accessRightInfo);
+                        IVisuAccessRightInfo newAccessRightInfo = APEnvironment.CreateVisuAccessRightInfo();
+                        newAccessRightInfo.GroupName = accessRightInfo.GroupName;
+                        newAccessRightInfo.GroupId = accessRightInfo.GroupId;
+                        newAccessRightInfo.AccessRight = accessRightInfo.AccessRight;
+                        visuElem.UserMgmtAccesRights.Insert(insertIndex, newAccessRightInfo);
 
                         AddMessage(visuElem);
                     }
@@ -591,7 +597,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                             if (bAddLikeGroup)
                                 accessRightInfo.IsOperable = GetRightforNewGroupHotkey(_comboAddLikeGroup.SelectedItem.ToString(), hotkeyEx.AccessRights);
 
-                            hotkeyEx.AccessRights.Insert(insertIndex, accessRightInfo);
+                            IVisuAccessRightHotkeyInfo newAccessRightInfo = APEnvironment.CreateVisuAccessRightHotkeyInfo();
+                            newAccessRightInfo.GroupName = accessRightInfo.GroupName;
+                            newAccessRightInfo.GroupId = accessRightInfo.GroupId;
+                            newAccessRightInfo.IsOperable = accessRightInfo.IsOperable;
+                            hotkeyEx.AccessRights.Insert(insertIndex, newAccessRightInfo);
 
                             AddMessageHotkey(hotkeyEx);
                         }
