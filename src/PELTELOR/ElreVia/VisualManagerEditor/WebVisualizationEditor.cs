@@ -1051,7 +1051,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 if (viewSettings == null) return;
 
                 if (viewSettings.UpdateRate != nUpdateRate)
-                ViewSettingsToModify.UpdateRate = nUpdateRate;
+                {
+                    var settings = ViewSettingsToModify;
+                    if (settings == null)
+                        m_tbUpdateRate.Text = viewSettings.UpdateRate.ToString();
+                    else
+                        settings.UpdateRate = nUpdateRate;
+                }
             }
         }
 
@@ -1231,7 +1237,14 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 if (m_cbWebClientType.SelectedIndex == 1) type = eDefaultInputSetting.TablettInput;
 
                 if (viewSettings.ClientOperationType != type)
-                    ((IWebVisualizationViewSettings3)ViewSettingsToModify).ClientOperationType = type;
+                {
+                    var settings = ViewSettingsToModify as IWebVisualizationViewSettings3;
+                    if (settings == null)
+                        m_cbWebClientType.SelectedIndex = viewSettings.ClientOperationType == eDefaultInputSetting.PCInput ? 0 :
+                            (viewSettings.ClientOperationType == eDefaultInputSetting.TablettInput ? 1 : -1);
+                    else
+                        settings.ClientOperationType = type;
+                }
             }
         }
 
@@ -1307,7 +1320,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 // the modifiable copy obtained just above.
                 if(ViewSettingsToRead as IWebVisualizationViewSettings5 == null) return;
 
-                ((IWebVisualizationViewSettings5)ViewSettingsToModify).MainStartHtm = m_cbMainStartHtm.Checked;
+                var settings = ViewSettingsToModify as IWebVisualizationViewSettings5;
+                if (settings == null)
+                {
+                    m_cbMainStartHtm.Checked = ((IWebVisualizationViewSettings5)ViewSettingsToRead).MainStartHtm;
+                    return;
+                }
+                settings.MainStartHtm = m_cbMainStartHtm.Checked;
 
                 Utilities.AdjustMainHtmSettingInAllWebvisuObjects(m_metaObject, m_cbMainStartHtm.Checked);
             }
