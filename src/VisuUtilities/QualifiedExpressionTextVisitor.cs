@@ -311,8 +311,8 @@ namespace VisuUtilities
 		}
 
 		/// <summary>
-		/// Most type classes map to their enum name in upper case; the listed ones need a different
-		/// spelling, e.g. T_DATETIME gives DT rather than T_DATETIME.
+		/// Most type classes map to their enum name without the T_ prefix in upper case; the listed ones
+		/// need a different spelling, e.g. T_DATETIME gives DT rather than DATETIME.
 		/// </summary>
 		private static string MapTypeClassToName(TypeClass typeClass)
 		{
@@ -331,7 +331,8 @@ namespace VisuUtilities
 			case TypeClass.T_XINT:
 				return "__XINT";
 			default:
-				return typeClass.ToString().ToUpperInvariant();
+				string name = typeClass.ToString().ToUpperInvariant();
+				return name.StartsWith("T_", StringComparison.Ordinal) ? name.Substring(2) : name;
 			}
 		}
 	}
