@@ -88,7 +88,7 @@ namespace VisuUtilities
             // yields an empty id.
             if (stEditorType == "ImageConstantOrVariable")
             {
-                if (stImageId.StartsWith("'") && stImageId.EndsWith("'"))
+                if (stImageId != null && stImageId.StartsWith("'") && stImageId.EndsWith("'"))
                     stImageId = stImageId.Trim('\'');
                 else
                     stImageId = "";
