@@ -18,10 +18,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
         /// </summary>
         private static ITreeTableViewEditor _editor = TextBoxTreeTableViewEditor.TextBox;
         /// <summary>
-        /// Static: each constructor call replaces the list for every instance. The constructor is
-        /// always given the model's shared _Fontnames, so all editors use the same list.
+        /// The font list passed to this editor's constructor, the model's shared _Fontnames.
         /// </summary>
-        private static FontNameList _items = new FontNameList();   
+        private FontNameList _items = new FontNameList();   
      
 
         public GenericLanguagageSettingsEditor(FontNameList targetFonts)

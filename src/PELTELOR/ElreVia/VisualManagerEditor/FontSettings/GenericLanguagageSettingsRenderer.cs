@@ -11,9 +11,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 	{
 		private static ITreeTableViewRenderer _renderer = LabelTreeTableViewRenderer.NormalString;
 		/// <summary>
-		/// Static and shared by all instances; each constructor replaces it with its own list.
+		/// Holds the font list passed to this renderer's constructor.
 		/// </summary>
-		private static FontNameList _items = new FontNameList();
+		private FontNameList _items = new FontNameList();
         private int _ColumIndexBlackList;
         private bool _bBeforeShowTooltip = false;
 		
@@ -233,7 +233,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 
 						Brush hFontBrush;
 						if (_bDeletedLook)
-							hFontBrush = new SolidBrush(Color.Red);
+							hFontBrush = Brushes.Red;
 						else
 							hFontBrush = hBrush;
                         
