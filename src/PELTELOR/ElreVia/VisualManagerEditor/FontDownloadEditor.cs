@@ -370,7 +370,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 
 			// The effective style of the visual manager, used to resolve named style fonts to real
 			// font names.
-			IVisualizationStyle wasd = APEnvironment.StyleUtilities.DeriveStyle(_moVisuManager.ProjectHandle,
+			IVisualizationStyle style = APEnvironment.StyleUtilities.DeriveStyle(_moVisuManager.ProjectHandle,
 				_moVisuManager.ObjectGuid, out stUsedStyle);
 
 			foreach (IMetaObjectStub x in _visus)
@@ -405,10 +405,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 								// one of the three results is used per node.
 								if (styleFontName != null && bCheckFonts)
 								{
-									if (wasd != null)
+									if (style != null)
 									{
 										IVisualizationStyleEntry entry = default(IVisualizationStyleEntry);
-										wasd.TryGetEntry(styleFontName, ref entry);
+										style.TryGetEntry(styleFontName, ref entry);
 
 										if (entry != null)
 										{

@@ -381,22 +381,22 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
       {
         // The three arrays are parallel: index i describes the same item in each. The comment is
         // empty when the item has no IInputAssistantItem2 comment.
-        List<Icon> list0 = new List<Icon>(inputAssistantItems.Length);
-        List<string> list1 = new List<string>(inputAssistantItems.Length);
-        List<string> list2 = new List<string>(inputAssistantItems.Length);
+        List<Icon> iconList = new List<Icon>(inputAssistantItems.Length);
+        List<string> textList = new List<string>(inputAssistantItems.Length);
+        List<string> descriptionList = new List<string>(inputAssistantItems.Length);
         for (int iIndex = 0; iIndex < inputAssistantItems.Length; iIndex++)
         {
-          list0.Add(inputAssistantItems[iIndex].Icon);
-          list1.Add(inputAssistantItems[iIndex].Name);
+          iconList.Add(inputAssistantItems[iIndex].Icon);
+          textList.Add(inputAssistantItems[iIndex].Name);
           string stComment = String.Empty;
           IInputAssistantItem2 ia2 = inputAssistantItems[iIndex] as IInputAssistantItem2;
           if (ia2 != null && ia2.Comment != null)
             stComment = ia2.Comment;
-          list2.Add(stComment);
+          descriptionList.Add(stComment);
         }
-        icons = list0.ToArray();
-        texts = list1.ToArray();
-        descriptions = list2.ToArray();
+        icons = iconList.ToArray();
+        texts = textList.ToArray();
+        descriptions = descriptionList.ToArray();
       }
     }
 

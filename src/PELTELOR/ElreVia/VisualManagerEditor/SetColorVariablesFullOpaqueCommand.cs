@@ -421,9 +421,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             bool nodeModified = false;
 
             IDynamicArrayNode dynArrNode = null; 
-            for (int tabChildCount = 0; tabChildCount < structNode.ChildCount; tabChildCount++)
+            for (int iChild = 0; iChild < structNode.ChildCount; iChild++)
             {
-                ITypeNode curNode = structNode.GetChild(tabChildCount);
+                ITypeNode curNode = structNode.GetChild(iChild);
                 if (curNode is IDynamicArrayNode)
                 {
                     dynArrNode = curNode as IDynamicArrayNode;

@@ -262,14 +262,14 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 			// The list holds two entries: index 1 stands for PcKeyboard, and every other stored
 			// input setting is shown as index 0.
 			_cbTargetClientType.SelectedIndex = 0;
-			ITargetVisualizationViewSettings3 others3 = settings as ITargetVisualizationViewSettings3;
+			ITargetVisualizationViewSettings3 settings3 = settings as ITargetVisualizationViewSettings3;
 
 
-			if( ( settings as ITargetVisualizationViewSettings3 ).ClientOperationType == eDefaultInputSetting.NoKeyboardTarget )
+			if( settings3.ClientOperationType == eDefaultInputSetting.NoKeyboardTarget )
 				_cbTargetClientType.SelectedIndex = 0;
-			if( others3.ClientOperationType == eDefaultInputSetting.PcKeyboard )
+			if( settings3.ClientOperationType == eDefaultInputSetting.PcKeyboard )
 				_cbTargetClientType.SelectedIndex = 1;
-			if( others3.ClientOperationType == eDefaultInputSetting.JoystickTarget )
+			if( settings3.ClientOperationType == eDefaultInputSetting.JoystickTarget )
 				_cbTargetClientType.SelectedIndex = 0;
 
 			ITargetVisualizationViewSettings5 ts5 = settings as ITargetVisualizationViewSettings5;

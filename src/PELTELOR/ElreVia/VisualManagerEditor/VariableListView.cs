@@ -204,8 +204,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                     // TextChanged then runs ShowFilter, which shows the flat matches and selects
                     // the first one. With a name under 2 characters, the tree view is shown
                     // instead.
-                    var objectName = APEnvironment.ObjectMgr.GetMetaObjectStub(_projectHandle, objectGuid);
-                    this._filter.Text = objectName.Name;
+                    var objectStub = APEnvironment.ObjectMgr.GetMetaObjectStub(_projectHandle, objectGuid);
+                    this._filter.Text = objectStub.Name;
                     // Returning here keeps the selection made by the filter search.
                     return;
                 }

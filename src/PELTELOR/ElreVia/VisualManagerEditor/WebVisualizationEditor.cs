@@ -190,17 +190,17 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
         /// </summary>
         public void EnableLoginVisuFields()
         {
-            var disableFields = true;
+            var loginVisuEditable = true;
             var vm = Utilities.GetVisManagerObject(this.ProjectHandle, this.ObjectGuid) as IVisualManagerObject5;
             if (vm != null)
             {
                 var vmUM = vm.VisuUserMgmt as IVisuUserManagement4;
                 if (vmUM != null)
-                    disableFields = vmUM.RtsBased;
+                    loginVisuEditable = vmUM.RtsBased;
             }
 
-            m_tbLoginVisu.ReadOnly = !disableFields;
-            m_btLoginVisu.Visible = disableFields;
+            m_tbLoginVisu.ReadOnly = !loginVisuEditable;
+            m_btLoginVisu.Visible = loginVisuEditable;
         }
 
         //public method to enable or disable best fit settings

@@ -71,17 +71,17 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
             _moVisuManager = metaObject;
             _control = control;
 
-            bool bHideFontDownloadControl = false;
+            bool bIsFontDownloadPlatform = false;
             if (metaObject != null)
             {
                 this.CheckDeviceDescriptionSettings(metaObject);
                 // The flag is true when the device supports font download (type StaticText) and
-                // false for NotSupported or a null meta object; despite its name, true leads to
-                // the control being shown.
-                bHideFontDownloadControl = _Devdesc_defaultVisuType == VisuTypeForDownload.NotSupported ? false : true;
+                // false for NotSupported or a null meta object; true leads to the control being
+                // shown.
+                bIsFontDownloadPlatform = _Devdesc_defaultVisuType == VisuTypeForDownload.NotSupported ? false : true;
             }
 
-            if (bHideFontDownloadControl)
+            if (bIsFontDownloadPlatform)
             {
                 // Both flags stay set until the reload finishes, so that radio and range refreshes
                 // triggered below are not recorded as user edits.
@@ -136,7 +136,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
                 control.HideFontDownloadControl(true);
             }
 
-            return bHideFontDownloadControl;
+            return bIsFontDownloadPlatform;
         }
 
         internal void SetReloadFlag(bool bDuringReload)

@@ -1242,9 +1242,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
 		{
 			if (!_bOnAddRange)
 			{
-				string strTest = _FontDownloadEditor.RangeSelectionTextChanged(_FontSelectionRangeTextfield.Text);
+				string stError = _FontDownloadEditor.RangeSelectionTextChanged(_FontSelectionRangeTextfield.Text);
 
-				_errorProviderFontDownload.SetError(this._FontSelectionRangeTextfield, strTest);
+				_errorProviderFontDownload.SetError(this._FontSelectionRangeTextfield, stError);
 			}
 		}
 

@@ -388,11 +388,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.InstantiationEditor
 						InstantiationEditorNodeGrouping nodeGroup = _model.Sentinel.GetChild(1) as InstantiationEditorNodeGrouping;
 						if (nodeGroup.HasChildren)
 						{
-							for (int iModularPath = 0; iModularPath < nodeGroup.ChildCount; iModularPath++)
+							for (int iChild = 0; iChild < nodeGroup.ChildCount; iChild++)
 							{
 								// Children may be screens or library nodes; library nodes are
 								// searched recursively.
-								GetInformationOfNodeAndReact(nodeGroup.GetChild(iModularPath) as InstantiationEditorNodeBase, ListUsedVisus, ref bDefaultBehaviourChanging, client);
+								GetInformationOfNodeAndReact(nodeGroup.GetChild(iChild) as InstantiationEditorNodeBase, ListUsedVisus, ref bDefaultBehaviourChanging, client);
 							}
 						}
 					}

@@ -352,9 +352,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
                             // stream only after it is complete, in 4096-byte blocks.
                             memStream.Position = 0;
                             byte[] buffer = new byte[4096];
-                            int n5;
-                            while ((n5 = memStream.Read(buffer, 0, buffer.Length)) > 0) {
-                                fileStream.Write(buffer, 0, n5);
+                            int nBytesRead;
+                            while ((nBytesRead = memStream.Read(buffer, 0, buffer.Length)) > 0) {
+                                fileStream.Write(buffer, 0, nBytesRead);
                             }
                             memStream.Flush();
                             fileStream.Close();
@@ -464,14 +464,14 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
         private static int GetGroupId(IVisuGroupList groups, string groupname) {
             // Returns the ID of the first group whose name matches exactly (case-sensitive), or -1
             // if no group matches.
-            int index = -1;
+            int groupId = -1;
             foreach (IVisuGroup g in groups) {
                 if (g.Name.Equals(groupname)) {
-                    index = g.Id;
-                    return index;
+                    groupId = g.Id;
+                    return groupId;
                 }
             }
-            return index;
+            return groupId;
         }
         private static string _sGroups = "Usergroups:";
         private static string _sUser = "User:";

@@ -386,9 +386,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 			Initialize(user);
 		}
 
-		private void Initialize(IVisuUser group)
+		private void Initialize(IVisuUser user)
 		{
-			_user = group;
+			_user = user;
 		}
 
 		protected IVisuUser User
@@ -449,12 +449,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 
 			foreach (UserNodeGuidAndIndex userToDelete in _userToDelete)
 			{
-				IVisuUser group = userList[userToDelete.Id];
-				if (group != null)
-					users.Add(group);
+				IVisuUser user = userList[userToDelete.Id];
+				if (user != null)
+					users.Add(user);
 				Editor.RemoveUserNodeFromObject(userToDelete.Id);
 				Editor.RemoveUserNodeFromView(userToDelete.Id);
-				Editor.UpdateGroupsFromUser(group, null);
+				Editor.UpdateGroupsFromUser(user, null);
 				guidsAndIndex.Add(userToDelete);
 			}
 			_restoredUser = users.ToArray();

@@ -102,24 +102,24 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                 user.Name = _changedUser.Name;
                 user.FullName = _changedUser.FullName;
                 user.Password = _changedUser.Password;
-                // Despite its name, this list holds the groups of the applied user: the single
+                // This list holds the groups of the applied user: the single
                 // Group plus every entry of Groups, so UpdateGroupsFromUser sees all memberships,
                 // e.g. Group "Service" and Groups {"Operator"} give {"Service", "Operator"}.
-                List<string> oldGroups = new List<string>();
+                List<string> newGroups = new List<string>();
                 if (!string.IsNullOrEmpty(_changedUser.Group))
-                    oldGroups.Add(_changedUser.Group);
+                    newGroups.Add(_changedUser.Group);
                 if (_changedUser is IVisuUser2)
                 {
                     IVisuUser2 user2 = _changedUser as IVisuUser2;
                     if (null != user2.Groups)
-                        oldGroups.AddRange(user2.Groups);
+                        newGroups.AddRange(user2.Groups);
                 }
                 user.Group = _changedUser.Group;
                 if (user is IVisuUser2 && _changedUser is IVisuUser2)
                     ((IVisuUser2)user).Groups = ((IVisuUser2)_changedUser).Groups;
                 user.IsDeactivated = _changedUser.IsDeactivated;
                 user.Description = _changedUser.Description;
-                Editor.UpdateGroupsFromUser(user, oldGroups);
+                Editor.UpdateGroupsFromUser(user, newGroups);
                 Editor.RefreshGroupTable();
             }
             Editor.RefreshUser(user);

@@ -866,26 +866,26 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
       // find out if in RTS mode is applicable
       _rtsVersion = Utilities.GetRtsVersion(_parentEditor.GetObjectToRead()); //target's runtime version
 
-      bool bRunning = false;
+      bool bRuntimeTooOld = false;
       if (_rtsVersion < RTS_BASED_VERSION)
       {
         if (IsUsedAsRtsBased())
         {
-          bRunning = true;
+          bRuntimeTooOld = true;
         }
       }
-      InfoPanelHandling(bRunning);
+      InfoPanelHandling(bRuntimeTooOld);
 
       //treetableview handling
-      _ttvUsers.ReadOnly = bRunning;
-      _ttvGroups.ReadOnly = bRunning;
+      _ttvUsers.ReadOnly = bRuntimeTooOld;
+      _ttvGroups.ReadOnly = bRuntimeTooOld;
 
       // buttons's on/off handling
-      _btUpdate.Enabled = !bRunning;
-      _btList.Enabled = !bRunning;
-      _btLoadGroupsToOptions.Enabled = !bRunning;
-      _btUploadGrpRts.Enabled = !bRunning;
-      _btDownloadToRts.Enabled = !bRunning;
+      _btUpdate.Enabled = !bRuntimeTooOld;
+      _btList.Enabled = !bRuntimeTooOld;
+      _btLoadGroupsToOptions.Enabled = !bRuntimeTooOld;
+      _btUploadGrpRts.Enabled = !bRuntimeTooOld;
+      _btDownloadToRts.Enabled = !bRuntimeTooOld;
 
       // the GUI decides, which controls is needed in which mode
       if (IsUsedAsRtsBased())
@@ -1753,8 +1753,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     public void OnGroupAdded(VisuGroupNode node, IVisuGroup group)
     {
       node.Group.Name = group.Name;
-      IVisuGroupList iUserMgmt = GetGroups(true);
-      if (iUserMgmt != null)
+      IVisuGroupList iGroupList = GetGroups(true);
+      if (iGroupList != null)
       {
         PerformUndoActionForGroups(new AddGroupInputUndoAction(this, node));
       }
@@ -1771,8 +1771,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     /// <param name="newUser">The new user.</param>
     public void OnGroupChanged(VisuGroupNode node, IVisuGroup changedGroup)
     {
-      IVisuGroupList iUserMgmt = GetGroups(true);
-      if (iUserMgmt != null)
+      IVisuGroupList iGroupList = GetGroups(true);
+      if (iGroupList != null)
       {
         PerformUndoActionForGroups(new ChangeGroupInputUndoAction(this, node, changedGroup));
       }
@@ -1790,8 +1790,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     /// <param name="newUser">The new user.</param>
     public void OnEditGroupChanged(VisuGroupNode node, IVisuGroup changedGroup)
     {
-      IVisuGroupList iUserMgmt = GetGroups(true);
-      if (iUserMgmt == null)
+      IVisuGroupList iGroupList = GetGroups(true);
+      if (iGroupList == null)
       {
         APEnvironment.Engine.InvokeInPrimaryThread(new VoidDelegate(SmartReload), new object[0], true);
       }
@@ -1804,8 +1804,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     /// <param name="newUser">The new user.</param>
     public void OnGroupRemoved(VisuGroupNode node, IVisuGroup changedGroup)
     {
-      IVisuGroupList iUserMgmt = GetGroups(true);
-      if (iUserMgmt != null)
+      IVisuGroupList iGroupList = GetGroups(true);
+      if (iGroupList != null)
       {
         PerformUndoActionForGroups(new RemoveGroupInputUndoAction(this, new GroupNodeGuidAndIndex[] { new GroupNodeGuidAndIndex(node) }));
       }
@@ -2821,19 +2821,19 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     private void _btUploadUser_Click(object sender, EventArgs e)
     {
       #region Upload user management with ftp mechanisms.
-      IMetaObjectStub dev = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, _parentEditor.ObjectGuid);
-      while (!typeof(IApplicationObject).IsAssignableFrom(dev.ObjectType))
+      IMetaObjectStub appStub = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, _parentEditor.ObjectGuid);
+      while (!typeof(IApplicationObject).IsAssignableFrom(appStub.ObjectType))
       {
-        dev = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, dev.ParentObjectGuid);
+        appStub = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, appStub.ParentObjectGuid);
       }
 
       string sLocalIPlcFilename = string.Empty;
-      sLocalIPlcFilename = GetApplikationNameInSimulationMode(dev);
+      sLocalIPlcFilename = GetApplikationNameInSimulationMode(appStub);
       if (string.IsNullOrEmpty(sLocalIPlcFilename))
       {
-        if(typeof(IApplicationObject).IsAssignableFrom(dev.ObjectType))
+        if(typeof(IApplicationObject).IsAssignableFrom(appStub.ObjectType))
         {
-          sLocalIPlcFilename = dev.Name;
+          sLocalIPlcFilename = appStub.Name;
         }
       }
 
@@ -2928,8 +2928,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                 if (importStringSplitted.Length == 5) //user
                 {
                   string sName = importStringSplitted[0];
-                  string sPassword = importStringSplitted[1];
-                  string sDepartment = importStringSplitted[2];
+                  string sFullName = importStringSplitted[1];
+                  string sPassword = importStringSplitted[2];
                   string sGroup = GetGroupName(importStringSplitted[3]);
                   List<string> lGroups = new List<string>();
                   if (importStringSplitted[3].Contains('|'))
@@ -2940,22 +2940,22 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
                       lGroups.Add(GetGroupName(sGroupId));
                     }
                   }
-                  bool bForce;
-                  bForce = false;
+                  bool bDeactivated;
+                  bDeactivated = false;
                   if (importStringSplitted[4].Equals("TRUE"))
                   {
-                    bForce = true;
+                    bDeactivated = true;
                   }
 
                   IVisuUser newUser = null;
                   IVisuUserList2 uList2 = userList as IVisuUserList2;
                   if(uList2 != null && lGroups.Count > 0)
                   {
-                    newUser = uList2.Create(sName, sPassword, sDepartment, lGroups, string.Empty, bForce, false);
+                    newUser = uList2.Create(sName, sFullName, sPassword, lGroups, string.Empty, bDeactivated, false);
                   }
                   else
                   {
-                    newUser = userList.Create(sName, sPassword, sDepartment, sGroup, string.Empty, bForce, false);
+                    newUser = userList.Create(sName, sFullName, sPassword, sGroup, string.Empty, bDeactivated, false);
                   }
                  
                   userList.AddUserToObject(newUser, -1, visuMgmt);
@@ -3125,19 +3125,19 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     private void _btDownloadUser_Click(object sender, EventArgs e)
     {
       #region Download user management with ftp mechanisms.
-      IMetaObjectStub dev = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, _parentEditor.ObjectGuid);
-      while (!typeof(IApplicationObject).IsAssignableFrom(dev.ObjectType))
+      IMetaObjectStub appStub = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, _parentEditor.ObjectGuid);
+      while (!typeof(IApplicationObject).IsAssignableFrom(appStub.ObjectType))
       {
-        dev = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, dev.ParentObjectGuid);
+        appStub = APEnvironment.ObjectMgr.GetMetaObjectStub(_parentEditor.ProjectHandle, appStub.ParentObjectGuid);
       }
 
       string sLocalIPlcFilename = string.Empty;
-      sLocalIPlcFilename = GetApplikationNameInSimulationMode(dev);
+      sLocalIPlcFilename = GetApplikationNameInSimulationMode(appStub);
       if (string.IsNullOrEmpty(sLocalIPlcFilename))
       {
-        if(typeof(IApplicationObject).IsAssignableFrom(dev.ObjectType))
+        if(typeof(IApplicationObject).IsAssignableFrom(appStub.ObjectType))
         {
-          sLocalIPlcFilename = dev.Name;
+          sLocalIPlcFilename = appStub.Name;
         }
       }
 
@@ -3539,13 +3539,13 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     {
       String title = Strings.Visu_UserMgmt_Export;
       String fileName = APEnvironment.Engine.Projects.PrimaryProject.Path;
-      String initDir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fileName), System.IO.Path.GetFileNameWithoutExtension(fileName));
-      if (!FileCommandHelper.DisplayStandardSaveFileAsDialog(title, ref initDir))
+      String stFileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fileName), System.IO.Path.GetFileNameWithoutExtension(fileName));
+      if (!FileCommandHelper.DisplayStandardSaveFileAsDialog(title, ref stFileName))
         return; // user abort
-      if (initDir == null)
+      if (stFileName == null)
         throw new ArgumentNullException("stFileName");
 
-      FileCommandHelper.ExportUserMgmt(initDir, GetUserMgmt(false), stFileVersion);
+      FileCommandHelper.ExportUserMgmt(stFileName, GetUserMgmt(false), stFileVersion);
     }
 
     /// <summary>
@@ -3556,15 +3556,15 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     private void _btImportUserMgmt_Click(object sender, EventArgs e)
     {
       String title = Strings.Visu_UserMgmt_Import;
-      string initDir = null;
-      if (!FileCommandHelper.DisplayStandardOpenFileDialog(title, out initDir))
+      string stFileName = null;
+      if (!FileCommandHelper.DisplayStandardOpenFileDialog(title, out stFileName))
         return; // user abort
-      if (initDir == null)
+      if (stFileName == null)
         throw new ArgumentNullException("stFileName");
 
       try
       {
-        FileCommandHelper.ImportUserMgmt(initDir, GetUserMgmt(true), this);
+        FileCommandHelper.ImportUserMgmt(stFileName, GetUserMgmt(true), this);
       }
       catch (Exception exc)
       {
@@ -3927,9 +3927,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     private void _btList_Click(object sender, EventArgs e)
     {
       Cursor.Current = Cursors.WaitCursor;
-      VisuUserMgmtUpdateDialog listTree = new VisuUserMgmtUpdateDialog(this, false);
-      listTree.RunCheckofVisus(false, true, false, false, false);
-      if (listTree.AddMessageInfo)
+      VisuUserMgmtUpdateDialog updateDialog = new VisuUserMgmtUpdateDialog(this, false);
+      updateDialog.RunCheckofVisus(false, true, false, false, false);
+      if (updateDialog.AddMessageInfo)
       {
         AddDefaultCheckMessage();
       }
@@ -3944,11 +3944,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     private void _btUpdate_Click(object sender, EventArgs e)
     {
       Cursor.Current = Cursors.WaitCursor;
-      VisuUserMgmtUpdateDialog listTree = new VisuUserMgmtUpdateDialog(this);
+      VisuUserMgmtUpdateDialog updateDialog = new VisuUserMgmtUpdateDialog(this);
       Cursor.Current = Cursors.Default;
-      if (!listTree.NoElementUsesAccessRights)
+      if (!updateDialog.NoElementUsesAccessRights)
       {
-        listTree.ShowDialog();
+        updateDialog.ShowDialog();
       }
     }
 
