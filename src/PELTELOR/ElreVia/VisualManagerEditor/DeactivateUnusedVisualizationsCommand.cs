@@ -237,12 +237,11 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 IVisualObjectId last = null;
                 foreach (IVisualObjectId cur in refVisualizations)
                 {
-                    IVisualObjectId check = cur;
                     // This compares references, so equal ids held in separate instances both stay
                     // in the list.
-                    if (check != last)
+                    if (cur != last)
                     {
-                        refVisu2.Add(check);
+                        refVisu2.Add(cur);
                     }
                     last = cur;
                 }

@@ -271,7 +271,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                                 // element and its type node in step; the node value
                                                 // is written directly only when no member matches
                                                 // the CRC id.
-                                                IVisualElemMember member = ((IVisualElem19)(elem as IVisualElem19)).GetVisualElemMember(colorVariable.CRCIdNumber);
+                                                IVisualElemMember member = ((IVisualElem19)elem).GetVisualElemMember(colorVariable.CRCIdNumber);
                                                 if (member != null)
                                                 {
                                                     member.Value = newColValue;
@@ -326,7 +326,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                         // modify the element and the TCX-ELement
                                         if (elem is IVisualElem19)
                                         {
-                                            IVisualElemMember member = ((IVisualElem19)(elem as IVisualElem19)).GetVisualElemMember(colorVariable.CRCIdNumber);
+                                            IVisualElemMember member = ((IVisualElem19)elem).GetVisualElemMember(colorVariable.CRCIdNumber);
                                             if (member != null)
                                             {
                                                 member.Value = newColValue;
@@ -379,7 +379,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                             // modify the element and the TCX-ELement
                                             if (elem is IVisualElem19)
                                             {
-                                                IVisualElemMember member = ((IVisualElem19)(elem as IVisualElem19)).GetVisualElemMember(colorVariable.CRCIdNumber);
+                                                IVisualElemMember member = ((IVisualElem19)elem).GetVisualElemMember(colorVariable.CRCIdNumber);
                                                 if (member != null)
                                                 {
                                                     member.Value = newColValue;

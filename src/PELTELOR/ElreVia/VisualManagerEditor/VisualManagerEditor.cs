@@ -675,8 +675,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 
             }
 
-            IVisualSourcePosition5 position2 = position as IVisualSourcePosition5;
-            if (position2 != null && position2.IsVisuManagerGeneralPosition)
+            if (position.IsVisuManagerGeneralPosition)
             {
                 return _settingsTabIndex;
             }

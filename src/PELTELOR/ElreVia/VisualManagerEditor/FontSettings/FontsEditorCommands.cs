@@ -396,8 +396,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.FontSettings
         {
             get
             {
-                FontsEditorPage selectedFontsTable = CurrentEditor;
-                if (selectedFontsTable != null)
+                if (CurrentEditor != null)
                 {
                     return true;
                 }

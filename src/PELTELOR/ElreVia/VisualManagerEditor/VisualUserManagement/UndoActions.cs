@@ -35,14 +35,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 
 		public virtual object Undo()
 		{
-			object o = DoUndo();
-			return o;
+			return DoUndo();
 		}
 
 		public virtual object Redo()
 		{
-			object o = DoRedo();
-			return o;
+			return DoRedo();
 		}
 
 		public virtual bool Merge(IUndoableAction action)
@@ -52,14 +50,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 		#endregion
 		protected IVisuUserList GetUser()
 		{
-			IVisuUserList ret = _editor.GetUserList(true);
-			return ret;
+			return _editor.GetUserList(true);
 		}
 
 		protected IVisuGroupList GetGroups()
 		{
-			IVisuGroupList ret = _editor.GetGroups(true);
-			return ret;
+			return _editor.GetGroups(true);
 		}
 		protected VisuUserManagementPage Editor
 		{

@@ -157,7 +157,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
         {
 
             //Get the old Index.
-            _iOldIndex = node.GetIndex((VisuUserNode)node);
+            _iOldIndex = node.GetIndex(node);
 
             //Calculate the new Index.
             _iNewIndex = _iOldIndex + iOffset;

@@ -501,13 +501,12 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement {
 		/// </summary>
 		private bool CheckValidGroupNameForNewGroup(string value) {
 			bool isValid = true;
-			string tmpString = value;
 			int NumEntry = 0;
 			IVisuUserManagement userMgmt = _parent.GetUserMgmt(false);
 			NumEntry = userMgmt.GetNumberofGroups();
 			IVisuGroup[] existingGroups = userMgmt.GetGroups().GetAll();
 			for (int i = 0; i < NumEntry; i++) {
-				if (existingGroups[i].Name.Equals(tmpString, StringComparison.OrdinalIgnoreCase)) {
+				if (existingGroups[i].Name.Equals(value, StringComparison.OrdinalIgnoreCase)) {
 					isValid = false;
 					APEnvironment.MessageService.Information(global::PELTELOR.ElreVia.VisualManagerEditor.Strings.Visu_UserMgmt_groupname_Error, "VisualManagerEditor_Visu_UserMgmt_groupname_Error");
 				}

@@ -404,7 +404,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 
 		public bool IsEditable(int nColumnIndex)
 		{
-			if(nColumnIndex == (int)COLIDX_PASSWORD)
+			if(nColumnIndex == COLIDX_PASSWORD)
 			{
 				// The empty row cannot have a password until it has a login name.
 				if(this.User.IsEmpty == true)
@@ -434,8 +434,6 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 		{
 			bool result						= true;
 			
-			string name						= value;
-
 			int iCount						= 0;
 			// Get the Users
 			IVisuUserManagement VisuUserMgmt       = _parent.GetUserMgmt(false);
@@ -451,7 +449,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
 			{
 				// Comparison ignores case, so "Admin" and "admin" count as duplicates; the message
 				// appears once per match.
-				if(aUsers[i].Name.Equals(name, StringComparison.OrdinalIgnoreCase))
+				if(aUsers[i].Name.Equals(value, StringComparison.OrdinalIgnoreCase))
 				{
 					result						= false;
 					APEnvironment.MessageService.Information(Strings.Visu_UserMgmt_username_error, "VisualManagerEditor_Visu_UserMgmt_username_error");
