@@ -965,7 +965,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 			int rate;
 			// Anything that does not parse or is below 40 is flagged and not stored; "25" shows
 			// the error, while "40" clears it and is written.
-			if( ! Int32.TryParse( _tbUpdateRate.Text, out rate ) || rate < 40 )
+			if( ! Int32.TryParse( _tbUpdateRate.Text, out rate ) || rate < Common.MinimalUpdateRate_ms )
 			{
 				_errorProvider.SetError( _tbUpdateRate, Strings.InvalidUpdateRateValue );
 				return;

@@ -144,9 +144,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 
             // More than 1000 hits shows an error on the filter, but the first 1000 are still
             // listed.
-            if (matches.Count + matchesCont.Count > 1000)
+            if (matches.Count + matchesCont.Count > VariableListViewUtilities.VariableViewMaximumNumberNodes)
                 _view.SetError(VariableListViewUtilities.GeneralEditorPosition.Filter,
-                              String.Format(Strings.VariableListView_ErrorMaximumNodesFlattenView, 1000));
+                              String.Format(Strings.VariableListView_ErrorMaximumNodesFlattenView, VariableListViewUtilities.VariableViewMaximumNumberNodes));
             else
                 _view.SetError(VariableListViewUtilities.GeneralEditorPosition.Filter, null);
 
@@ -201,9 +201,9 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
         {
             // Sorting by variable name is skipped once the list would reach the limit, so a
             // cut-off list keeps its found order.
-            if (count >= 1000) return;
+            if (count >= VariableListViewUtilities.VariableViewMaximumNumberNodes) return;
 
-            if (count + matches.Count < 1000)
+            if (count + matches.Count < VariableListViewUtilities.VariableViewMaximumNumberNodes)
                 matches.Sort(delegate (VariableListNodeBase left, VariableListNodeBase right)
                     {
                         return left.VisualizationVariableInfo.VariableName.CompareTo(right.VisualizationVariableInfo.VariableName);
@@ -215,7 +215,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 node.FindWhat = _findWhat;
                 UnderlyingModel.AddRootNode(node);
                 count++;
-                if (count >= 1000) return;
+                if (count >= VariableListViewUtilities.VariableViewMaximumNumberNodes) return;
             }
         }
 

@@ -222,8 +222,8 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
 
             // Floor of 10 ms, also applied when the GCD is smaller, e.g. 3 and 7 give 1, which
             // becomes 10.
-            if (result < 10)
-                result = 10;
+            if (result < Common.MinimalProposedTaskCycle_ms)
+                result = Common.MinimalProposedTaskCycle_ms;
 
             // Calc minimum in microseconds:
             ITaskConfigObject2 root = Fun.First<ITaskConfigObject>(Utilities.GetAllObjectsOfTypeBelow<ITaskConfigObject>(_projectHandle, _appGuid)) as ITaskConfigObject2;

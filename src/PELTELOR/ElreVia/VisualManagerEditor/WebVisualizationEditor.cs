@@ -1037,7 +1037,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                 // The rate must parse as an Int32 and be at least 40. For example, "39" or "abc"
                 // shows the error and leaves the stored rate unchanged. "40" clears the error and
                 // is written only if it differs from the current value.
-                if ((Int32.TryParse(m_tbUpdateRate.Text, out nUpdateRate) == false) || (nUpdateRate < 40))
+                if ((Int32.TryParse(m_tbUpdateRate.Text, out nUpdateRate) == false) || (nUpdateRate < Common.MinimalUpdateRate_ms))
                 {
                     m_errorProvider.SetError(m_tbUpdateRate, Strings.InvalidUpdateRateValue);
                     return;

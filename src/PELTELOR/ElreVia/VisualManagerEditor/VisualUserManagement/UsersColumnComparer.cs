@@ -24,10 +24,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
             int iCompareResult = 0;
             switch (_iColumn)
             {
-                case 0:
+                case VisuUserNode.COLIDX_LOGIN_NAME:
                     iCompareResult = item1.User.Name.CompareTo(item2.User.Name);
                     break;
-                case 1:
+                case VisuUserNode.COLIDX_FULL_NAME:
                     iCompareResult = item1.User.FullName.CompareTo(item2.User.FullName);
                     break;
             }

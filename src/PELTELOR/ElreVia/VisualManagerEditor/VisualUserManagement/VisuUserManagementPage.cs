@@ -2673,7 +2673,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     /// <param name="e">Event to handle.</param>
     private void OnttvUsers_ColumnClick(object sender, ColumnClickEventArgs e)
     {
-      if (e.Column == 0 || e.Column == 1)
+      if (e.Column == VisuUserNode.COLIDX_LOGIN_NAME || e.Column == VisuUserNode.COLIDX_FULL_NAME)
       {
         _usersModel.Sort(e.Column);
       }
