@@ -186,7 +186,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                                 continue;
                             }
                         }
-                        // V4.9.1 #3130 handle remote targets
+                        // handle remote targets
                         else if (mo.Object is IRemoteTargetVisualizationObject)
                         {
                             IRemoteTargetVisualizationObject cv = mo.Object as IRemoteTargetVisualizationObject;

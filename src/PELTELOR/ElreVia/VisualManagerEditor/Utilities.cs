@@ -279,7 +279,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
             }
         }
 
-        [SuppressMessage("Critical Code Smell", "S3776:Cognitive Complexity of methods should not be too high", Justification = "Will be done with VIS-6038")] 
+        [SuppressMessage("Critical Code Smell", "S3776:Cognitive Complexity of methods should not be too high", Justification = "The dialog search goes through all applications and object types in one method.")] 
         public static string[] GetAllDialogs(int searchType, bool bFromAllApplications, ref List<IMetaObjectStub> optionalList, bool bUseVisuDialogs = true)
         {
             //at the moment we fill all Dialogs raw - with Attributes

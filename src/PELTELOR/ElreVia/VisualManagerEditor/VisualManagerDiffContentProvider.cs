@@ -12,7 +12,7 @@ using PELTELOR.ElreVia.VisualObject.Visualization;
 
 namespace PELTELOR.ElreVia.VisualManagerEditor
 {
-    [SuppressMessage("Major Code Smell", "S1200:Classes should not be coupled to too many other classes (Single Responsibility Principle)", Justification = "Will be fixed with VIS-585")]
+    [SuppressMessage("Major Code Smell", "S1200:Classes should not be coupled to too many other classes (Single Responsibility Principle)", Justification = "Editor classes can have multiple dependencies.")]
     internal class VisualManagerDiffContentProvider
         : IDiffGenericContentProvider
         , IDiffGenericContentProviderCombinedTreeCall

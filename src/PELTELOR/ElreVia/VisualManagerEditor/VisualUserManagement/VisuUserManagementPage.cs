@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.VisualManagerEditor.VisualUserManagement
     /// </summary>
     private readonly Guid _infoPanelTag = new Guid("4030824D-258D-408A-8C0D-C99782B95105");
 
-    private readonly string DefaultLoginVisu = "VisuUserManagement.VUM_LoginVisualization";  //see 0004550
+    private readonly string DefaultLoginVisu = "VisuUserManagement.VUM_LoginVisualization";
 
     private enum LoginSettingsControlChanged
     {
