@@ -223,6 +223,7 @@ namespace PELTELOR.ElreVia.Core
                 if (open.Editor.ProjectHandle == metaObjectStub.ProjectHandle && open.Editor.ObjectGuid == metaObjectStub.ObjectGuid)
                 {
                     _tabs.SelectedTab = page;
+                    _bNavigatorActive = false;
                     return open;
                 }
             }

@@ -210,7 +210,7 @@ namespace VisualManagerEditor.Tests
         }
 
         [Fact]
-        public void DeactivateUnusedVisualizationsRefusesWrongArgumentsAndDoesNothingWithoutThePage()
+        public void DeactivateUnusedVisualizationsRefusesWrongArgumentsAndReplaysOnTheNamedManagersPage()
         {
             using (var t = new TestHost())
             {
@@ -224,6 +224,12 @@ namespace VisualManagerEditor.Tests
                 Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "a", "b" }));
                 ((IEditor)view).Save(true);
                 Assert.Null(Storage(t));
+
+                // A batch replay for the manager while its Settings page (or another view) is in front.
+                t.Open(t.Sample.TargetVisualization);
+                command.ExecuteBatch(new[] { t.Sample.VisualManager.ToString() });
+                ((IEditor)view).Save(true);
+                Assert.Equal(VisualizationClientInstantiationBehaviour.Never, Behaviour(t, t.Sample.UnusedVisualization, t.Sample.TargetVisualization));
             }
         }
     }

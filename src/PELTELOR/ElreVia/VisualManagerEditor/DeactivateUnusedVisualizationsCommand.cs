@@ -246,10 +246,10 @@ namespace PELTELOR.ElreVia.VisualManagerEditor
                     last = cur;
                 }
                 
+                // Brings the Visualizations page of the named manager to front, also in a batch run.
+                Utilities.OpenVisuManagerEditorAndSelectVisualizationsPage(projectHandle, visuManagerGuid);
                 InstantiationEditorPage editorPage = this.CurrentEditor;
                 System.Diagnostics.Debug.Assert(editorPage != null);
-                // Must run with the instantiation page in front; in a batch run without that page
-                // CurrentEditor is null and this call throws.
                 editorPage.DeactivateUnusedVisualizations(refVisu2);
             }
         }
